@@ -1,0 +1,331 @@
+/// <summary>
+/// Runs the daily letter challenge. A word is fetched from GetWordUrl, split into single characters
+/// and collected one letter at a time, and progress is kept in the PlayerPrefs keys todayString,
+/// CollectedIndex, Completed, lastDay and dayNumber. Start waits for Load, which resumes, continues
+/// or restarts the day, then builds the letter and day displays. Daily.GetModel obtains the letter
+/// pickup through GetModel, and each pickup returns through Pick. Every group of PlayerPrefs writes
+/// ends with Cipher.Digest.SaveNewDigest.
+/// </summary>
+public class DailyChalange : UnityEngine.MonoBehaviour
+{
+    [System.NonSerialized()]
+    public static DailyChalange p;
+    public string GetWordUrl;
+    public string Str;
+    public string[] chars;
+    public CharModel[] charsModel;
+    /// <summary>
+    /// Count of letters already collected, which is also the position in chars of the next letter
+    /// to offer.
+    /// </summary>
+    public int index;
+    public int dayNumber;
+    public UnityEngine.GameObject[] GUIBoxes;
+    public UnityEngine.GameObject MDL;
+    public UnityEngine.Texture2D activeDay;
+    public UnityEngine.Texture2D inActiveDay;
+    public UnityEngine.GameObject[] DayGUIBox;
+    public UnityEngine.GameObject Day5GuiTick;
+    /// <summary>
+    /// Reward per streak day, indexed by dayNumber minus 1, so day 3 earns DayScores[2].
+    /// </summary>
+    public int[] DayScores;
+    public DailyChalange()
+    {
+        this.dayNumber = 1;
+    }
+    
+    public virtual void Awake ()
+    {
+        p = this;
+    }
+    
+    public virtual System.Collections.IEnumerator Start()
+    {
+        yield return this.StartCoroutine_Auto(this.Load());
+        this.Split();
+        this.ShowGUI();
+        this.ShowDaysGUI();
+    }
+    
+    public virtual void Update ()
+    {
+    }
+    
+    /// <summary>
+    /// On any request error, Str becomes empty, which makes CreateNewDay, Completed and Save return
+    /// early. Otherwise the whole response text becomes the word.
+    /// </summary>
+    public virtual System.Collections.IEnumerator GetNewStr()
+    {
+        UnityEngine.WWWForm form = new UnityEngine.WWWForm();
+        form.AddField("Version", ((int)(IntenetCheck.p.MyVersion)));
+        UnityEngine.MonoBehaviour.print("startNotification");
+        UnityEngine.WWW tzl_download = new UnityEngine.WWW(this.GetWordUrl, form);
+        UnityEngine.MonoBehaviour.print("end");
+        yield return tzl_download;
+        if (!(string.IsNullOrEmpty(tzl_download.error))) {
+            UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Error downloading: ", tzl_download.error));
+            this.Str = string.Empty;
+            yield break;
+        }
+        UnityEngine.Debug.Log(tzl_download.text);
+        this.Str = tzl_download.text;
+    }
+    
+    public virtual void CreateNewDay ()
+    {
+        if (this.Str == string.Empty) {
+            UnityEngine.MonoBehaviour.print("no Str");
+            return ;
+        }
+        // The stored value is read before it is incremented and stops at 5. From the fifth day on,
+        // Completed keeps paying DayScores[4].
+        this.dayNumber = UnityEngine.PlayerPrefs.GetInt("dayNumber", 0);
+        UnityEngine.PlayerPrefs.SetString("todayString", this.Str);
+        UnityEngine.PlayerPrefs.SetInt("CollectedIndex", 0);
+        UnityEngine.PlayerPrefs.SetInt("Completed", 0);
+        UnityEngine.PlayerPrefs.SetInt("lastDay", System.DateTime.Now.DayOfYear);
+        if (this.dayNumber < 5) {
+            UnityEngine.PlayerPrefs.SetInt("dayNumber", this.dayNumber + 1);
+        }
+        Cipher.Digest.SaveNewDigest(StaticsVars.AppName);
+        UnityEngine.MonoBehaviour.print("new day");
+    }
+    
+    public virtual void Completed ()
+    {
+        if (this.Str == string.Empty) {
+            UnityEngine.MonoBehaviour.print("no Str");
+            return ;
+        }
+        // For example, a stored value of 2 pays DayScores[1] and shows that amount in the earn
+        // window.
+        this.dayNumber = UnityEngine.PlayerPrefs.GetInt("dayNumber", 1);
+        StaticsVars.Earn(this.DayScores[this.dayNumber - 1]);
+        GameManager.p.ShowEarnWindow(this.DayScores[this.dayNumber - 1]);
+        UnityEngine.PlayerPrefs.SetInt("Completed", 1);
+        Cipher.Digest.SaveNewDigest(StaticsVars.AppName);
+        UnityEngine.MonoBehaviour.print("Completed");
+    }
+    
+    public virtual void Save ()
+    {
+        if (this.Str == string.Empty) {
+            UnityEngine.MonoBehaviour.print("no Str");
+            return ;
+        }
+        UnityEngine.PlayerPrefs.SetInt("CollectedIndex", this.index);
+        Cipher.Digest.SaveNewDigest(StaticsVars.AppName);
+    }
+    
+    /// <summary>
+    /// Resetting dayNumber to 0 makes the next CreateNewDay start the streak again at day 1. Str
+    /// and index in memory are not touched.
+    /// </summary>
+    public virtual void Cancel ()
+    {
+        UnityEngine.PlayerPrefs.SetString("todayString", string.Empty);
+        UnityEngine.PlayerPrefs.SetInt("CollectedIndex", 0);
+        UnityEngine.PlayerPrefs.SetInt("Completed", 0);
+        UnityEngine.PlayerPrefs.SetInt("lastDay", 0);
+        UnityEngine.PlayerPrefs.SetInt("dayNumber", 0);
+        Cipher.Digest.SaveNewDigest(StaticsVars.AppName);
+        UnityEngine.MonoBehaviour.print("Canceled");
+    }
+    
+    /// <summary>
+    /// Chooses by comparing lastDay with today's day of the year. If lastDay was yesterday and that
+    /// day was completed, a new word is fetched and the streak continues. If lastDay is today, the
+    /// stored word and index are resumed; a finished day resumes with index at the word length, so
+    /// no letter spawns. Any other case cancels the streak and fetches a new word. For example,
+    /// lastDay 40 with Completed 1 continues on day 41 but restarts on day 42.
+    /// </summary>
+    public virtual System.Collections.IEnumerator Load()
+    {
+        int lastDay = UnityEngine.PlayerPrefs.GetInt("lastDay", 0);
+        int completed = UnityEngine.PlayerPrefs.GetInt("Completed", 0);
+        string lastStr = UnityEngine.PlayerPrefs.GetString("todayString", string.Empty);
+        int lastIndex = UnityEngine.PlayerPrefs.GetInt("CollectedIndex", 0);
+        if (lastDay + 1 == System.DateTime.Now.DayOfYear) {
+            UnityEngine.MonoBehaviour.print("continue");
+            if (completed == 1) {
+                yield return this.StartCoroutine_Auto(this.GetNewStr());
+                this.CreateNewDay();
+                yield break;
+            }
+        }
+        if (lastDay == System.DateTime.Now.DayOfYear) {
+            UnityEngine.MonoBehaviour.print("other enter");
+            this.Str = lastStr;
+            this.index = lastIndex;
+            yield break;
+        }
+        UnityEngine.MonoBehaviour.print("new chalange");
+        this.Cancel();
+        yield return this.StartCoroutine_Auto(this.GetNewStr());
+        this.CreateNewDay();
+    }
+    
+    public virtual void Split ()
+    {
+        // One string per character, so "CAT" becomes "C", "A", "T". ShowGUI and GetTexture index
+        // chars in step with index.
+        this.chars = new string[this.Str.Length];
+        {
+            char firstChar = this.Str[0];
+            for(int tzl_i = 0; tzl_i < this.Str.Length; tzl_i++)
+            {
+                this.chars[tzl_i] = this.Str[tzl_i].ToString();
+            }
+
+        }
+        UnityEngine.MonoBehaviour.print("Splitted");
+    }
+    
+    /// <summary>
+    /// Returns null while any object tagged Letter exists, so only one letter is offered at a time.
+    /// It also returns null once the word is done. Otherwise it textures MDL with the next letter
+    /// and returns MDL's parent itself, not a copy.
+    /// </summary>
+    public virtual UnityEngine.GameObject GetModel()
+    {
+        UnityEngine.GameObject old = null;
+        old = UnityEngine.GameObject.FindWithTag("Letter");
+        if (old) {
+            return null;
+        }
+        if (this.index < this.chars.Length) {
+            UnityEngine.Texture2D tex = null;
+            tex = this.GetTexture();
+            this.MDL.renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
+            old = this.MDL.transform.parent.gameObject;
+            return ((UnityEngine.GameObject)(old));
+        }
+        return null;
+    }
+    
+    public virtual UnityEngine.GameObject GetModel(string s)
+    {
+        for(int tzl_i = 0; tzl_i < this.charsModel.Length; tzl_i++)
+        {
+            CharModel c = (CharModel)this.charsModel[tzl_i];
+            if (c.character == s) {
+                return ((UnityEngine.GameObject)(((UnityEngine.GameObject)(c.MDL[0]))));
+            }
+        }
+        return null;
+    }
+    
+    public virtual UnityEngine.Texture2D GetTexture ()
+    {
+        if (this.index >= this.chars.Length) {
+            return null;
+        }
+        return ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[this.index])), true)));
+    }
+    
+    /// <summary>
+    /// Unknown characters give null, which ShowGUI reports with a print.
+    /// </summary>
+    public virtual UnityEngine.Texture2D GetTexture(string s, bool active)
+    {
+        for(int tzl_i = 0; tzl_i < this.charsModel.Length; tzl_i++)
+        {
+            CharModel c = (CharModel)this.charsModel[tzl_i];
+            if (c.character == s) {
+                if (active) {
+                    return ((UnityEngine.Texture2D)(((UnityEngine.Texture2D)(c.activeTex))));
+                }
+                return ((UnityEngine.Texture2D)(((UnityEngine.Texture2D)(c.inactiveTex))));
+            }
+        }
+        return null;
+    }
+    
+    public virtual void Pick ()
+    {
+        // index is incremented first, so reaching chars.Length means the last letter was just
+        // taken. Save then stores the full count and Completed pays the day's reward.
+        this.index++;
+        if (this.index < this.chars.Length) {
+            this.Save();
+            this.ShowGUI();
+        }
+        else {
+            this.Save();
+            this.Completed();
+        }
+    }
+    
+    public virtual void ShowGUI ()
+    {
+        // All boxes are first moved to z 1000 and spaced 0.5 apart, starting at half the word's
+        // span. A 5-letter word places boxes at 1, 0.5, 0, -0.5 and -1.
+        float pos = ((float)((this.chars.Length - 1) * 0.5)) / 2;
+        {
+            int i_3 = 0;
+            while(i_3 < this.GUIBoxes.Length)
+            {
+                int i_2 = i_3++;
+                UnityEngine.GameObject item = this.GUIBoxes[i_2];
+                int Z1 = 1000;
+                UnityEngine.Vector3 boxPos = item.transform.localPosition;
+                boxPos.z = (float)(Z1);
+                item.transform.localPosition = boxPos;
+                float X2 = pos;
+                boxPos = item.transform.localPosition;
+                boxPos.x = X2;
+                item.transform.localPosition = boxPos;
+                pos -= 0.5f;
+            }
+        }
+        {
+            int i_4 = 0;
+            // Only the first chars.Length boxes return to z 0, so GUIBoxes needs at least one box
+            // per letter. Letters before index get the active texture, and the rest get the
+            // inactive one.
+            while(i_4 < this.chars.Length)
+            {
+                int i = i_4++;
+                int Z = 0;
+                UnityEngine.Vector3 boxPos = this.GUIBoxes[i].transform.localPosition;
+                boxPos.z = (float)(Z);
+                this.GUIBoxes[i].transform.localPosition = boxPos;
+                UnityEngine.Texture2D tex = null;
+                if (i < this.index) {
+                    tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), true)));
+                    if (tex == null) UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("texture is Null:", ((string)(this.chars[i]))));
+                    this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
+                }
+                else {
+                    tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), false)));
+                    if (tex == null) UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("texture is Null:", ((string)(this.chars[i]))));
+                    this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
+                }
+            }
+        }
+    }
+    
+    public virtual void ShowDaysGUI ()
+    {
+        {
+            {
+                {
+                    UnityEngine.GameObject[] tzl_list =  this.DayGUIBox;
+                    for(int tzl_i = 0;tzl_i < tzl_list.Length;tzl_i++)
+                    {
+                        UnityEngine.GameObject item = tzl_list[tzl_i];
+                        item.renderer.material.mainTexture = ((UnityEngine.Texture)(this.inActiveDay));
+
+                    }
+
+                }
+            }
+        }
+        // After every box is reset to inActiveDay, stored days 1 to 4 highlight DayGUIBox[0] to
+        // [3], and day 5 enables Day5GuiTick instead.
+        int dayNumber = (int)(UnityEngine.PlayerPrefs.GetInt("dayNumber", 0) - 1);
+        if (dayNumber <= 3)         this.DayGUIBox[dayNumber].renderer.material.mainTexture = ((UnityEngine.Texture)(this.activeDay)); else         this.Day5GuiTick.renderer.enabled = true;
+    }
+}

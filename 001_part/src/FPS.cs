@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[System.Serializable]
+public class FPS : MonoBehaviour {
+	int hx;
+	float t;
+	int f;
+	
+	
+	public virtual void Update () {
+		t+=Time.deltaTime;
+		f++;
+		if(t >= 1){
+			hx=f;
+			f=0;
+			t=0;
+		}
+	}
+	
+	
+	public virtual void OnGUI () {			
+		GUI.contentColor=Color.black;
+		GUI.Label(new Rect(10,10,100,20),("FPS= "+hx).ToString());
+	}
+}

@@ -1,0 +1,588 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Cipher;
+using System.Text;
+using System.Security.Cryptography;
+using System.Xml.Serialization;
+using System;
+
+[Serializable]
+public class StaticsVars : MonoBehaviour
+{
+	[NonSerialized]
+	public static Protection.SafeInt MyCoins;
+	[NonSerialized]
+	public static string FileUrl;
+	[NonSerialized]
+	public static int Character;
+	[NonSerialized]
+	public static bool CanExit;
+	[NonSerialized]
+	public static bool autoGameStart;
+	[NonSerialized]
+	public static int SelectedCharacter;
+	[NonSerialized]
+	public static int SelectedCarpet;
+	[NonSerialized]
+	private static string CipherKey;
+	[NonSerialized]
+	public static string AppName;
+	
+	static StaticsVars ()	{
+		MyCoins = new Protection.SafeInt(0);
+		FileUrl = string.Empty;
+		CanExit = true;
+		CipherKey = "CHANGEME";
+		AppName = "Tehrun2";
+	}
+	
+	public static void  Buy ( int i  )	{
+		MyCoins.Set(MyCoins.Get() + i);
+		SaveCoins();
+	}
+	
+	public static void  Earn ( float i  )	{
+		MyCoins.Set((int)(MyCoins.Get() - i));
+		SaveCoins();
+	}
+	//======================================= MyCoin Save/Load ======================
+	public static void  LoadCoins ()	{
+		string a = PlayerPrefs.GetString("MyCoins", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		if ( int.Parse(b) > 0 )
+		{
+			MyCoins.Set(-int.Parse(b));
+		}
+		else
+		{
+			MyCoins.Set(int.Parse(b));
+		}
+	}
+	
+	public static void  SaveCoins ()	{
+		PlayerPrefs.SetString("MyCoins", Encrypt(MyCoins.Get().ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== Best Score Save/Load ======================
+	public static void  SaveHighScore ( int hg  )	{
+		PlayerPrefs.SetString("HighScore", Encrypt(hg.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== Best Score Save/Load ======================
+	public static int LoadHighScore ()	{
+		string a = PlayerPrefs.GetString("HighScore", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	//==================== Best Coin Save/Load ======================
+	public static void  SaveHighCoin ( int hc  )	{
+		PlayerPrefs.SetString("HighCoin", Encrypt(hc.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== Best Coin Save/Load ======================
+	public static int LoadHighCoin ()	{
+		string a = PlayerPrefs.GetString("HighCoin", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	//==================== Best Time Save/Load ======================
+	public static void  SaveHighTime ( int ht  )	{
+		PlayerPrefs.SetString("HighTime", Encrypt(ht.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== Best Time Save/Load ======================
+	public static int LoadHighTime ()	{
+		string a = PlayerPrefs.GetString("HighTime", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	//==================== Items Save/Load ======================
+	public static Item LoadItems(int i)	{
+		string a = null;
+		string b = null;
+		Item c = new Item();
+		a = PlayerPrefs.GetString("Item0" + i + "count", Encrypt("0"));
+		b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		if ( int.Parse(b) > 0 )
+		{
+			c.count.Set(-int.Parse(b));
+		}
+		else
+		{
+			c.count.Set(int.Parse(b));
+		}
+		a = PlayerPrefs.GetString("Item0" + i + "Level", Encrypt("0"));
+		b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		c.Level = int.Parse(b);
+		return c;
+	}
+	
+	public static void  SaveItems ( Item item, object i  )	{
+		PlayerPrefs.SetString("Item0" + i.ToString() + "count", Encrypt(item.count.Get().ToString()));
+		PlayerPrefs.SetString("Item0" + i.ToString() + "Level", Encrypt(item.Level.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== Challenges Save/Load ======================
+	public static void  SaveChallenges ( DailyItem DI, int i  )	{
+		PlayerPrefs.SetString("Challenges" + i.ToString(), Encrypt(DI.PickedCount.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static int LoadChallenges(int i)	{
+		string a = PlayerPrefs.GetString("Challenges" + i.ToString(), Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	//==================== Missions Save/Load ======================
+	public static void  SaveMissions(int i, int param)
+	{
+		PlayerPrefs.SetString("Mission" + i.ToString(), Encrypt(param.ToString()));
+	}
+	
+	public static int LoadMissions(int i)	{
+		string a = null;
+		string b = null;
+		if ( i != 0 )
+		{
+			a = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("0"));
+		}
+		else
+		{
+			a = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("1"));
+		}
+		b = Decrypt(a);
+		if ( ((object)(b)) == null && i != 0 )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	
+	public static void  SaveProperty ( string name, int param  )	{
+		PlayerPrefs.SetString(name, Encrypt(param.ToString()));
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static int SaveProperty(string name)	{
+		string a = PlayerPrefs.GetString(name, Encrypt("0"));
+		string b = Decrypt(a);
+		return int.Parse(b);
+	}
+	//==================== Earns Save/Load ======================
+	public static void  SaveEarns ( int i  )	{
+		PlayerPrefs.SetString("Earn" + i, Encrypt("1"));
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static int LoadEarns(int i)	{
+		string a = PlayerPrefs.GetString("Earn" + i, Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		return int.Parse(b);
+	}
+	//==================== UserName ======================
+	public static string LoadUserName ()	{
+		string a = PlayerPrefs.GetString("UserName", string.Empty);
+		return a;
+	}
+	
+	public static void  SaveUserName ( string n  )	{
+		PlayerPrefs.SetString("UserName", n);
+	}
+	//==================== Phone Number ======================
+	public static string LoadPhoneNumber ()	{
+		string a = PlayerPrefs.GetString("PhoneNumber", string.Empty);
+		return a;
+	}
+	
+	public static void  SavePhoneNumber ( string p  )	{
+		PlayerPrefs.SetString("PhoneNumber", p);
+		Digest.SaveNewDigest(AppName);
+	}
+	//==================== [SecurityKey] ======================
+	public static void  SaveSec()	{
+		string a = SystemInfo.deviceUniqueIdentifier;
+		string b = a + LoadHighCoin();
+		PlayerPrefs.SetString("LoadinLog", Encrypt(b));
+		Digest.SaveNewDigest(AppName);
+	}
+	//============================ Load Security ======================
+	public static void  LoadSec()	{
+		string a = PlayerPrefs.GetString("LoadinLog", Encrypt("0"));
+		string b = Decrypt(a);
+		string c = SystemInfo.deviceUniqueIdentifier;
+		string d = c + LoadHighCoin();
+		if ( d.Equals(b) )
+		{
+			print("trueeee");
+		}
+		else
+		{
+			print("Loaded");
+			PlayerPrefs.DeleteAll();
+		}
+	}
+	//========================================  Characters  ==========================
+	public static void  SaveChars ( Character [] ch, int selected  )	{
+		string a = null;
+		foreach ( Character ua in ch )
+		{
+			if ( ua.Unlocked )
+			{
+				a += "1 ";
+			}
+			else
+			{
+				a += "0 ";
+			}
+		}
+		a += selected;
+		PlayerPrefs.SetString("chars", Encrypt(a));
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static Character[] LoadChars()	{
+		string a = PlayerPrefs.GetString("chars", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		Character[] c = null;
+		string[] d = b.Split(new char[]{char.Parse(" ")});
+		c = new Character[d.Length - 1];
+		for (int x = 0; x < c.Length; x++)
+		{
+			c[x] = new Character();
+			if ( d[x] == "1" )
+			{
+				c[x].Unlocked = true;
+			}
+			else
+			{
+				c[x].Unlocked = false;
+			}
+		}
+		SelectedCharacter = int.Parse(d[d.Length - 1]);
+		return c;
+	}
+	//========================================  Carpets  ==========================
+	public static void  SaveCarpets ( Carpet [] cr, int selected  )	{
+		string a = null;
+		foreach ( Carpet ua in cr )
+		{
+			if ( ua.Unlocked )
+			{
+				a += "1 ";
+			}
+			else
+			{
+				a += "0 ";
+			}
+		}
+		a += selected;
+		PlayerPrefs.SetString("carpets", Encrypt(a));
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static Carpet[] LoadCarpets()	{
+		string a = PlayerPrefs.GetString("carpets", Encrypt("0"));
+		string b = Decrypt(a);
+		if ( ((object)(b)) == null )
+		{
+			b = "0";
+		}
+		Carpet[] c = null;
+		string[] d = b.Split(new char[]{char.Parse(" ")});
+		c = new Carpet[d.Length - 1];
+		for (int x = 0; x < c.Length; x++)
+		{
+			c[x] = new Carpet();
+			if ( d[x] == "1" )
+			{
+				c[x].Unlocked = true;
+			}
+			else
+			{
+				c[x].Unlocked = false;
+			}
+		}
+		SelectedCarpet = int.Parse(d[d.Length - 1]);
+		return c;
+	}
+	
+	public static string LoadBuyAdd()	{
+		string a = PlayerPrefs.GetString("buyIds", string.Empty);
+		return a;
+	}
+	
+	public static void  AddBuyID ( string id  )	{
+		string a = LoadBuyAdd();
+		string b = a + id + " ";
+		PlayerPrefs.SetString("buyIds", b);
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static string ReceivedConfirmShetab( string id )	{
+		string a = LoadBuyAdd();
+		string b = " ";
+		string[] c = a.Split(new char[]{char.Parse(" ")});
+		string d = null;
+		for (int x = 0; x < c.Length; x++)
+		{
+			if ( c[x] == id )
+			{
+				int e = int.Parse(id.Substring(id.Length - 3, 3));
+				d = EarnForConfirmShetab(e);
+			}
+			else
+			{
+				b += c[x] + " ";
+			}
+		}
+		PlayerPrefs.SetString("buyIds", b);
+		Digest.SaveNewDigest(AppName);
+		return d;
+	}
+	
+	public static void  ReceivedConfirm( string id )	{
+		string a = LoadBuyAdd();
+		string b = " ";
+		string[] c = a.Split(new char[]{char.Parse(" ")});
+		for (int x = 0; x < c.Length; x++)
+		{
+			if ( c[x] == id )
+			{
+				int d = int.Parse(id.Substring(id.Length - 3, 3));
+				EarnForConfirm(d);
+			}
+			else
+			{
+				b += c[x] + " ";
+			}
+		}
+		PlayerPrefs.SetString("buyIds", b);
+		Digest.SaveNewDigest(AppName);
+	}
+	
+	public static string EarnForConfirmShetab(int t)	{
+		int c = t;
+		string ret;
+		if( c == 10 ){
+			Earn(5000);
+			ret = "5000";
+		}
+		else
+		if( c == 20 ){
+			Earn(12000);
+			ret = "12000";
+		}
+		else
+		if( c == 50 ){
+			Earn(35000);
+			ret = "35000";
+		}
+		else
+		if( c == 100 ){
+			Earn(80000);
+			ret = "80000";
+		}
+		else {
+			ret = null;
+		}
+		return ret;
+	}
+	
+	public static void  EarnForConfirm(int t)	{
+		int c = t;
+		if( c == 10 ){
+			Earn(5000);
+			GameManager.p.ShowEarnWindow(5000);
+		}
+		else
+		if( c == 20 ){
+			Earn(12000);
+			GameManager.p.ShowEarnWindow(12000);
+		}
+		else
+		if( c == 50 ){
+			Earn(35000);
+			GameManager.p.ShowEarnWindow(35000);
+		}
+		else
+		if( c == 100 ){
+			Earn(80000);
+			GameManager.p.ShowEarnWindow(80000);
+		}
+	}
+	
+	public static string Encrypt(string plainText, string Key)	{
+		string a;
+		if ( ((object)(Key)) == null )
+		{
+			a = null;
+		}
+		else
+		{
+			DESCryptoServiceProvider b = null;
+			b = new DESCryptoServiceProvider();
+			b.IV = Encoding.UTF8.GetBytes(Key);
+			b.Key = b.IV;
+			b.Mode = System.Security.Cryptography.CipherMode.CBC;
+			b.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+			byte[] d = null;
+			d = Encoding.UTF8.GetBytes(plainText);
+			byte[] e = null;
+			e = b.CreateEncryptor().TransformFinalBlock(d, 0, d.Length);
+			a = bytesToString(e);
+		}
+		return a;
+	}
+	
+	public static string Decrypt(string encryptedText, string Key)	{
+		string a;
+		if ( ((object)(Key)) == null )
+		{
+			a = null;
+		}
+		else
+		{
+			DESCryptoServiceProvider b = null;
+			b = new DESCryptoServiceProvider();
+			b.IV = Encoding.UTF8.GetBytes(Key);
+			b.Key = b.IV;
+			b.Mode = System.Security.Cryptography.CipherMode.CBC;
+			b.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+			byte[] d = null;
+			d = StingsToBytes(encryptedText);
+			byte[] e = null;
+			e = b.CreateDecryptor().TransformFinalBlock(d, 0, d.Length);
+			a = removeEscapeChar(Encoding.UTF8.GetString(e));
+		}
+		return a;
+	}
+	
+	public static string analizString(string text)	{
+		string[] a = text.Split(new char[]{':'});
+		string b = a[1];
+		string ret;
+		if( a[0].Equals(SystemInfo.deviceUniqueIdentifier) ){
+			ret = b;
+		}
+		else
+		if ( !a[0].Equals(Cipher.Utility.GetID(AppName)) )
+		{
+			ResetGame();
+			ret = string.Empty;
+		}
+		else
+		{
+			ret = b;
+		}
+		return ret;
+	}
+	
+	public static IEnumerator ResetGame()	{
+		PlayerPrefs.DeleteAll();
+		yield return new WaitForSeconds(1);
+		Application.LoadLevel(Application.loadedLevel);
+	}
+	
+	public static string Encrypt(string plainText)	{
+		plainText = Cipher.Utility.GetID(AppName) + ":" + plainText;
+		DESCryptoServiceProvider a = null;
+		a = new DESCryptoServiceProvider();
+		a.IV = Encoding.UTF8.GetBytes(CipherKey);
+		a.Key = a.IV;
+		a.Mode = System.Security.Cryptography.CipherMode.CBC;
+		a.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+		byte[] b = null;
+		b = Encoding.UTF8.GetBytes(plainText);
+		byte[] c = null;
+		c = a.CreateEncryptor().TransformFinalBlock(b, 0, b.Length);
+		return bytesToString(c);
+	}
+	
+	public static string Decrypt(string encryptedText)	{
+		DESCryptoServiceProvider a = null;
+		a = new DESCryptoServiceProvider();
+		a.IV = Encoding.UTF8.GetBytes(CipherKey);
+		a.Key = a.IV;
+		a.Mode = System.Security.Cryptography.CipherMode.CBC;
+		a.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
+		byte[] b = null;
+		b = StingsToBytes(encryptedText);
+		byte[] c = null;
+		c = a.CreateDecryptor().TransformFinalBlock(b, 0, b.Length);
+		return analizString(removeEscapeChar(Encoding.UTF8.GetString(c)));
+	}
+	
+	public static string bytesToString( byte[] data )	{
+		StringBuilder a = new StringBuilder();
+		foreach ( byte ub in data )
+		{
+			a.AppendFormat("{0:x2}", ub);
+		}
+		return a.ToString();
+	}
+	
+	public static byte[] StingsToBytes( string str )	{
+		byte[] a = new byte[str.Length / 2];
+		for (int x = 0; x < a.Length; x++)
+		{
+			string b = str.Substring(x * 2, 2);
+			a[x] = (byte)Convert.ToInt32(b, 16);
+		}
+		return a;
+	}
+	
+	public static string removeEscapeChar( string @string )	{
+		string a = WWW.EscapeURL(@string);
+		return WWW.UnEscapeURL(a.Replace("%00", string.Empty));
+	}
+}
+
+[Serializable]
+public class Replacements
+{
+	public string f;
+	public string e;
+	
+	public Replacements ()
+	{
+		f = string.Empty;
+		e = string.Empty;
+	}
+}

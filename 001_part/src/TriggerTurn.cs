@@ -1,0 +1,44 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TriggerTurn : MonoBehaviour
+{
+	public bool inTrigger;
+	public Vector3 mouseX;
+	
+	public virtual void Update()	{
+		if ( !inTrigger )
+		{
+			return;
+		}
+		if ( Input.GetAxis("Mouse X") != 0 )
+		{
+			mouseX = new Vector3(Mathf.Sign(Input.GetAxis("Mouse X")), 0, 0);
+		}
+	}
+
+	public virtual void OnTriggerStay (Collider other)	{
+		if ( other.tag != "Player" )
+		{
+			return;
+		}
+		inTrigger = true;
+		if ( !(Vector3.Distance(other.transform.position, transform.position) >= 3) && other.transform.rotation * mouseX == transform.forward )
+		{
+			float a = transform.eulerAngles.y;
+			Vector3 b = other.transform.eulerAngles;
+			float c;
+			b.y = c = a;
+			Vector3 d;
+			other.transform.eulerAngles = d = b;
+		}
+	}
+
+	public virtual void OnTriggerExit (Collider other)	{
+		if ( other.tag != "Player" )
+		{
+			return;
+		}
+		inTrigger = false;
+	}
+}

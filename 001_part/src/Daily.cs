@@ -89,6 +89,16 @@ public class Daily : UnityEngine.MonoBehaviour
         DailyChalange.p.Pick();
     }
     
+    public virtual void PickItem (UnityEngine.GameObject m)
+    {
+        DailyItem c = this.Challenge[this.CurrentIndex];
+        if (c.MDL != m || c.PickedCount >= c.TotalCount)         return;
+        c.PickedCount++;
+        StaticsVars.SaveChallenges(c, this.CurrentIndex);
+        this.CurrentIndex = this.GetIndex();
+        this.Dispaly();
+    }
+    
     public virtual void Dispaly ()
     {
         this.DisplayPlane.renderer.material.mainTexture = ((UnityEngine.Texture)(this.Challenge[this.CurrentIndex].tex));

@@ -58,6 +58,7 @@ public class DailyObjectTrigger : MonoBehaviour
         {
             // Non-letter items stay for one second before the trigger and its child item are
             // destroyed.
+            Daily.p.PickItem(mdl);
             yield return new WaitForSeconds(1);
             Destroy(gameObject);
         }

@@ -457,6 +457,7 @@ public class GameManager : MonoBehaviour
 		int version = (int)IntenetCheck.p.MyVersion;
 
 		string verify = CheckSum.CalculateScore(coin, score, time, version);
+		StartCoroutine(((UserManager)ShopManager.p._userManager.GetComponent(typeof(UserManager))).RegisterScore((score + coin * 4).ToString(), coin.ToString(), score.ToString(), time.ToString()));
 	}
 
 	public void ShowSaveMeWindow()

@@ -201,6 +201,7 @@ public class Motor : MonoBehaviour {
 	}
 	
 	public virtual void GoToOldLine(){
+		Line = OldLine;
 	}
 	
 	//Contorl 

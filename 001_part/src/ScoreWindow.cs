@@ -69,10 +69,10 @@ public class ScoreWindow : MonoBehaviour
     {
       score += 4;
       thisCoins--;
-      Tcoins--;
+      Tcoins++;
       scoreTxt.text = score.ToString();
       thisCoinsTxt.text = thisCoins.ToString();
-      TcoinsTxt.text = (-Tcoins).ToString();
+      TcoinsTxt.text = Tcoins.ToString();
       if (i % 3 == 0 && GameManager.p.Sound)
       {
         audio.PlayOneShot(CoinSound, 0.3f);

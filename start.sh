@@ -8,4 +8,4 @@ dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$PORT" </dev/null >/de
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT
 sleep 1
-GAME_SERVER="http://127.0.0.1:$PORT/" dotnet Host/bin/Debug/net10.0/Host.dll
+GAME_SERVER="http://127.0.0.1:$PORT/" Host/bin/Debug/net10.0/Host "$@"

@@ -26,7 +26,9 @@ public static class EditorScenes
 	{
 		GameObject cam = Obj("Camera", null, 35, 50, -10);
 		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		Camera c = cam.AddComponent<Camera>();
+		c.orthographic = true;
+		c.orthographicSize = 55;
 
 		GameObject cell = Model("Cell", null);
 		Box(cell, 1, 1, 1);

@@ -108,11 +108,15 @@ namespace UnityEngine
         }
     }
 
-    // A plain orthographic view: one world unit is 100 pixels from the screen centre, looking along +z; rotation is left out.
+    // A plain orthographic view: one world unit is 100 pixels from the screen centre (or orthographicSize units
+    // from the centre to the top, when orthographic), looking along +z; rotation is left out.
     public class Camera : Behaviour
     {
         public float fov { get; set; } = 60;
         public float depth { get; set; }
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5;
+        float unit { get { return orthographic ? 2 * orthographicSize / Screen.height : 0.01f; } }
 
         internal static IEnumerable<Camera> all
         {
@@ -123,13 +127,13 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), Vector3.forward); }
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return transform.position + new Vector3((position.x - Screen.width / 2f) * 0.01f, (position.y - Screen.height / 2f) * 0.01f, position.z);
+            return transform.position + new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, position.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 d = position - transform.position;
-            return new Vector3(Screen.width / 2f + d.x * 100, Screen.height / 2f + d.y * 100, d.z);
+            return new Vector3(Screen.width / 2f + d.x / unit, Screen.height / 2f + d.y / unit, d.z);
         }
-        internal override void CopyFrom(Component source) { base.CopyFrom(source); var c = (Camera)source; fov = c.fov; depth = c.depth; }
+        internal override void CopyFrom(Component source) { base.CopyFrom(source); var c = (Camera)source; fov = c.fov; depth = c.depth; orthographic = c.orthographic; orthographicSize = c.orthographicSize; }
     }
 }

@@ -19,9 +19,10 @@ namespace UnityEngine
             else Console.WriteLine(line);
         }
 
-        public static void RunConsole(TextReader input, TextWriter output)
+        // Opens scene 0, as the built player does, or the named scene, as the editor opens one.
+        public static void RunConsole(TextReader input, TextWriter output, string scene = null)
         {
-            Write(output, Capture(() => Application.LoadLevel(0)));
+            Write(output, Capture(() => { if (scene == null) Application.LoadLevel(0); else Application.LoadLevel(scene); }));
             string line;
             while (!HasQuit && (line = input.ReadLine()) != null) Write(output, Command(line));
             PlayerPrefs.Flush();

@@ -211,7 +211,7 @@ namespace UnityEngine
 
         internal static bool IsSerializable(Type t)
         {
-            if (t.IsArray) return IsSerializable(t.GetElementType());
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
             return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsSerializableClass(t);
         }
@@ -230,7 +230,7 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 object v = null;
                 if (t == typeof(string)) v = "";
-                else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
                 else if (IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); FillDefaults(v, depth + 1); }
                 if (v != null) f.SetValue(o, v);

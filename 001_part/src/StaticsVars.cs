@@ -504,7 +504,7 @@ public class StaticsVars : MonoBehaviour
 		else
 		if ( !a[0].Equals(Cipher.Utility.GetID(AppName)) )
 		{
-			ResetGame();
+			GameManager.p.StartCoroutine_Auto(ResetGame());
 			ret = string.Empty;
 		}
 		else

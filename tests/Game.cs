@@ -23,6 +23,8 @@ public class Game : IDisposable
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port + "/");
 		Engine.Reset();
+		StaticsVars.autoGameStart = false; // a new process starts with its statics fresh
+		StaticsVars.CanExit = true;
 		Scenes.Register();
 		if (start)
 		{

@@ -33,6 +33,15 @@ public class Game : IDisposable
 		}
 	}
 
+	// A new game at its menu, the first start's help closed, with coins given.
+	public static Game Menu(bool server = false, int coins = 0)
+	{
+		var g = new Game(server);
+		g.Do("click GUI/Menu/HelpMenu/Close", "wait 0.5");
+		if (coins > 0) StaticsVars.Earn(coins);
+		return g;
+	}
+
 	static int FreePort()
 	{
 		var l = new TcpListener(IPAddress.Loopback, 0);

@@ -14,7 +14,6 @@ public class MenuTests
 	static bool On(string path) { return GameObject.Find(path) != null; }
 	static FirstMenuManager Fmm { get { return GameObject.Find("FirstMenuManager").GetComponent<FirstMenuManager>(); } }
 
-	static Game Menu() { var g = new Game(); g.Do("click GUI/Menu/HelpMenu/Close", "wait 0.5"); return g; }
 
 	// A copy of the built game (Host) as start.sh runs it, in the same saved-data folder and server setting.
 	static Process Copy()
@@ -86,7 +85,7 @@ public class MenuTests
 	[Fact]
 	public void J3_MenuPanelsShowAndHideWithAnimationAndCanExitDailyHelpFirstComeBackCoins()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		foreach (string p in new[] { "Settings", "Missions", "Awards", "Help", "Info" })
 		{
 			string panel = "GUI/Menu/" + p + "Menu";
@@ -110,7 +109,7 @@ public class MenuTests
 	[Fact]
 	public void J4_TogglesTakeEffectAndAreKeptAfterRestart()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		g.Do("click GUI/Menu/Settings", "wait 0.5");
 		foreach (string t in new[] { "Music", "Sound", "FullScreen", "Shetab" }) g.Do("click GUI/Menu/SettingsMenu/" + t);
 		for (int i = 0; i < 2; i++)
@@ -127,7 +126,7 @@ public class MenuTests
 	[Fact]
 	public void J5_EscapeOpensTheFarewellNoHidesYesWaitsAndQuitsQuitButtonQuits()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		g.Do("key Escape", "wait 0.5");
 		Assert.Equal(1, Scale("GameManager/Exit"));
 		string text = GameObject.Find("GameManager/Exit/Text").GetComponent<TextMesh>().text;
@@ -151,7 +150,7 @@ public class MenuTests
 	[Fact]
 	public void J6_ResetOneWipesSavedDataAndReloadsZeroKeeps()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		StaticsVars.Earn(600);
 		g.Do("click GUI/Menu/Settings", "wait 0.5", "click GUI/Menu/SettingsMenu/Music");
 		GameManager gm = GameManager.p;

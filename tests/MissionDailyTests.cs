@@ -6,13 +6,6 @@ using static UnityPersianPatcher.PersianCharacterPatcher;
 
 public class MissionDailyTests
 {
-	static Game Menu(bool server = false)
-	{
-		var g = new Game(server);
-		g.Do("click GUI/Menu/HelpMenu/Close", "wait 0.5");
-		return g;
-	}
-
 	// Lets the run go on (the runner stays in the middle lane) until done() holds, at most max seconds.
 	static bool RunUntil(Game g, Func<bool> done, int max = 60)
 	{
@@ -25,7 +18,7 @@ public class MissionDailyTests
 	[Fact]
 	public void J24_MissionGoalsShowWhatIsLeftAndAllMetPaysAndMovesOnForGood()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		string goals = g.Do("click GUI/Menu/Missions", "wait 0.5", "show GUI/Menu/MissionsMenu");
 		Assert.Contains("Goal1: " + Patch("پرش") + " 3\\n" + Patch(" تا مونده") + "3", goals);
 		Assert.Contains("MissionsMenu/Multiply: 1", goals);
@@ -43,7 +36,7 @@ public class MissionDailyTests
 	[Fact]
 	public void J25_DailyItemSpawnsWithASunAndPickingItAdvancesTheChallengeForGood()
 	{
-		var g = Menu(true);
+		var g = Game.Menu(true);
 		TextMesh count = g.Get<TextMesh>("GUI/Menu/DailyMenu/Count");
 		Assert.Equal("0 /3", count.text);
 		g.Do("click GUI/Menu/Play");
@@ -60,7 +53,7 @@ public class MissionDailyTests
 	[Fact]
 	public void J26_TodaysWordIsOfferedLetterByLetterAndTheLastPaysTheDay()
 	{
-		var g = Menu(true);
+		var g = Game.Menu(true);
 		string word = GameServer.Server.Words[DateTime.Now.DayOfYear % GameServer.Server.Words.Length];
 		DailyChalange dc = DailyChalange.p;
 		g.Do("click GUI/Menu/Daily", "wait 0.5", "click GUI/DailyHelp/Close", "wait 0.5");
@@ -82,7 +75,7 @@ public class MissionDailyTests
 	[Fact]
 	public void MissionManager_CountsPerLaneSkipsOnlyOpenGoalsAndCompletionResets()
 	{
-		var g = Menu();
+		var g = Game.Menu();
 		MissionManager m = MissionManager.p;
 		m.AddJump(0);
 		m.AddJump(2);

@@ -20,7 +20,7 @@ public class OnlineTests
 	[Fact]
 	public void J28_RegisterScoreFromScoreWindowAndFromMenu()
 	{
-		using var g = ShopTests.Open(server: true);
+		using var g = Game.Menu(server: true);
 		g.Do("click GUI/Menu/Play", "wait 1", "key RightArrow", "wait 3", "click GameManager/SaveMe/No", "wait 1", "click GUI/Shop/Score/Register", "wait 0.2");
 		Assert.Contains("WaitingScore/Text: " + Fa("در حال ثبت امتیاز"), g.Show("GUI/Shop/WaitingScore"));
 		g.Do("wait 0.5");
@@ -35,7 +35,7 @@ public class OnlineTests
 		Assert.False(Seen("GameManager/Register"));
 		Assert.Contains("GameManager/Text/Text: 1", g.Show("GameManager/Text"));
 
-		var h = ShopTests.Open();
+		var h = Game.Menu();
 		h.Do("click GUI/Menu/Play", "wait 1", "key RightArrow", "wait 3", "click GameManager/SaveMe/No", "wait 1", "click GUI/Shop/Score/Register", "wait 0.2");
 		Assert.Contains("WaitingScore/Text: " + Fa("لطفا در ابتدا بازی وارد سيستم شويد"), h.Show("GUI/Shop/WaitingScore"));
 	}
@@ -45,7 +45,7 @@ public class OnlineTests
 	[InlineData(false, "خطا در اتصال")]
 	public void J29_ComeBackCodeAnswerIsShown(bool server, string answer)
 	{
-		using var g = ShopTests.Open(server);
+		using var g = Game.Menu(server);
 		g.Do("click GUI/Menu/ComeBack", "wait 0.5", "click GUI/ComeBack/Code", "type 12345\\n", "click GUI/ComeBack/Send", "wait 1");
 		string s = g.Show("GUI/ComeBack");
 		Assert.Contains("Code: 12345", s);

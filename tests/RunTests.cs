@@ -14,10 +14,7 @@ public class RunTests
 	// A first start (with coins saved and the shop items bought, if given), the help closed, Play clicked and the run under way.
 	static Game Play(bool server = false, int coins = 0, params string[] buy)
 	{
-		StaticsVars.autoGameStart = false;
-		var g = new Game(server);
-		if (coins > 0) StaticsVars.Earn(coins);
-		g.Do("click GUI/Menu/HelpMenu/Close", "wait 0.5");
+		var g = Game.Menu(server, coins);
 		if (buy.Length > 0)
 		{
 			g.Do("click GUI/Menu/Shop", "wait 0.3");

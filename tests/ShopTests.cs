@@ -5,14 +5,6 @@ public class ShopTests
 {
 	const string L = "GUI/Shop/Items/Lister/";
 
-	internal static Game Open(bool server = false, int coins = 0)
-	{
-		var g = new Game(server);
-		g.Do("click GUI/Menu/HelpMenu/Close", "wait 0.5");
-		StaticsVars.Earn(coins);
-		return g;
-	}
-
 	static int Coins() { return -StaticsVars.MyCoins.Get(); }
 	static string Fa(string s) { return Kit.Fa(s); }
 	static string Clip() { return GameObject.Find("SoundManager").audio.clip.name; }
@@ -81,7 +73,7 @@ public class ShopTests
 	[Fact]
 	public void ShopRules_CarpetLimitUpgradeLadderAndExactCash()
 	{
-		var g = Open(coins: 5000 + 3000 + 6000 + 10000 + 15000 + 20000);
+		var g = Game.Menu(coins: 5000 + 3000 + 6000 + 10000 + 15000 + 20000);
 		g.Do("click GUI/Menu/Shop", "wait 0.5");
 		for (int i = 0; i < 6; i++) g.Do("click " + L + "Item00", "wait 0.3");
 		Assert.Equal(-5, ShopManager.p.MyItems[0].count.Get());
@@ -112,7 +104,7 @@ public class ShopTests
 	[Fact]
 	public void J19_CarouselChoosesBuysAndSelectsACharacter()
 	{
-		var g = Open();
+		var g = Game.Menu();
 		g.Do("click GUI/Menu/Characters", "wait 0.5", "drag GUI/Shop/Character/Carousel -205 0", "wait 0.5", "click GUI/Shop/Character/Select", "wait 0.5");
 		string s = g.Show("GUI/Shop/Character");
 		Assert.Contains("State: " + Fa("به زودی"), s);
@@ -134,7 +126,7 @@ public class ShopTests
 	[Fact]
 	public void J20_CarpetShownBoughtSelectedAndKept()
 	{
-		var g = Open(coins: 2000);
+		var g = Game.Menu(coins: 2000);
 		g.Do("click GUI/Menu/Shop", "wait 0.5", "click GUI/Shop/Items/Carpet1", "wait 0.3");
 		string s = g.Show("GUI/Shop/Items");
 		Assert.Contains("CarpetPrice: 2000", s);
@@ -155,7 +147,7 @@ public class ShopTests
 	[Fact]
 	public void J21_PackWaitsThenPaysOncePerConfirmedId()
 	{
-		using var g = Open(server: true);
+		using var g = Game.Menu(server: true);
 		g.Do("click GUI/Menu/Coins", "wait 0.5", "click GUI/Shop/Coins/Lister/Pack010", "wait 0.5");
 		Assert.Contains("Waiting/Text: " + Fa("لطفا صبر کنید"), g.Show("GUI/Shop/Waiting"));
 		g.Do("wait 2");
@@ -175,7 +167,7 @@ public class ShopTests
 	[Fact]
 	public void ReceivedConfirm_PaysEachPendingIdOnce()
 	{
-		var g = Open();
+		var g = Game.Menu();
 		foreach (string id in new[] { "1010", "2020", "3050", "4100", "5030", "16010" }) StaticsVars.AddBuyID(id);
 		int[] want = { 5000, 12000, 35000, 80000 };
 		string[] ids = { "1010", "2020", "3050", "4100" };
@@ -196,7 +188,7 @@ public class ShopTests
 	[Fact]
 	public void J22_EarnLinksAndSmsPayOnceAndHide()
 	{
-		var g = Open();
+		var g = Game.Menu();
 		g.Do("click GUI/Menu/Earn", "wait 0.5");
 		string log = g.Do("click GUI/Shop/Earn/Lister/Lister/Sponsor1", "wait 1");
 		Assert.Contains("OpenURL http://sponsor-one.example", log);
@@ -216,7 +208,7 @@ public class ShopTests
 	[Fact]
 	public void J23_ListsScrollByTouchButtonsAndCalls()
 	{
-		var g = Open();
+		var g = Game.Menu();
 		const string P = "GUI/Menu/InfoMenu/Lister";
 		Transform l = GameObject.Find(P + "/Lister").transform;
 		g.Do("click GUI/Menu/Info", "wait 0.5");

@@ -11,6 +11,9 @@ public class Game : IDisposable
 	public readonly GameServer.Server Server;
 	public string Log = "";
 
+	// The tests' process gets a name of its own, as the built game has (Host): CheckLaunched would take the other dotnet processes for a running copy and quit.
+	static Game() { File.WriteAllText("/proc/self/comm", "GameTests"); }
+
 	public Game(bool server = false, string prefs = null, bool start = true)
 	{
 		Prefs = prefs ?? Directory.CreateTempSubdirectory("tehrun").FullName;

@@ -40,17 +40,15 @@ public class MenuTests
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.True(On("GUI/Menu/Play") && !On("LoadGame"));
 
-		// Two copies of the game: the second finds the first; its user32 ShowWindow is Windows-only, so it stops there with the error.
+		// Two copies of the game: the second finds the first, shows it (user32's stand-in) and quits by itself.
 		Process first = Copy();
 		try
 		{
 			first.StandardInput.WriteLine("wait 1");
 			Assert.DoesNotContain("Process (Host)", ReadUntil(first, "fullScreen"));
 			Process second = Copy();
-			second.StandardInput.Write("wait 1\nquit\n");
-			second.StandardInput.Close();
-			string s = ReadUntil(second, "fullScreen");
-			Assert.Contains("System.Diagnostics.Process (Host)\nERROR: DllNotFoundException: Unable to load shared library 'user32.dll'", s);
+			second.StandardInput.WriteLine("wait 1");
+			Assert.Contains("System.Diagnostics.Process (Host)", ReadUntil(second, "fullScreen"));
 			Assert.True(second.WaitForExit(20000));
 		}
 		finally

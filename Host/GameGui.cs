@@ -254,7 +254,8 @@ public static partial class GameScene
 		}
 		shop.CharacterTexts = new[] { Text("State", w[1], 0, -2.2f), Text("Name", w[1], 0, 2.8f), Text("Desc", w[1], 0, 2.3f), Text("Price", w[1], 3, -2.2f) };
 		Button("Select", w[1], 0, -3, shopO, "SelectCharacter");
-		shop.NoCashWindow2 = Text("NoCash", w[1], 0, -1.6f, Fa("سکه کافی نیست")).gameObject;
+		// the no-cash notice of characters and carpets, under the frame that both their windows show
+		shop.NoCashWindow2 = Text("NoCash", w[0], 0, -1.6f, Fa("سکه کافی نیست")).gameObject;
 		shop.NoCashWindow2.renderer.enabled = false;
 
 		w[2] = Obj("Items", shopO);

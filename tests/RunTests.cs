@@ -239,6 +239,14 @@ public class RunTests
 		Assert.Equal(new[] { score, coins, (int)GameManager.p.time }, new[] { StaticsVars.LoadHighScore(), StaticsVars.LoadHighCoin(), StaticsVars.LoadHighTime() });
 		g.Do("click GUI/Shop/Score/Home", "wait 1");
 		Assert.Contains("GUI/Menu/HighScore: " + (score + 4 * coins) + " :", g.Show("GUI/Menu"));
+
+		// A later run worth less than the best (distance + coins x 4), though longer than the best's distance, leaves the best.
+		StaticsVars.SaveHighScore(10);
+		StaticsVars.SaveHighCoin(100);
+		g.Do("click GUI/Menu/Play", "wait 0.6", "key RightArrow");
+		for (int i = 0; i < 100 && !Shown("GUI/Shop/Score"); i++) g.Do("wait 0.1");
+		Assert.True(-GameManager.p.Score > 10);
+		Assert.Equal(new[] { 10, 100 }, new[] { StaticsVars.LoadHighScore(), StaticsVars.LoadHighCoin() });
 	}
 
 	[Fact]

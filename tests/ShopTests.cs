@@ -114,7 +114,7 @@ public class ShopTests
 		s = g.Show("GUI/Shop/Character");
 		Assert.Contains("Name: " + Fa("پهلوان"), s);
 		Assert.Contains("Price: 3000", s);
-		Assert.Contains("NoCash: ", s);
+		Assert.Contains("NoCash: ", g.Show("GUI/Shop/Frame"));
 		StaticsVars.Earn(3000);
 		g.Do("click GUI/Shop/Character/Select", "wait 1.5");
 		Assert.Contains("State: " + Fa("انتخاب شده"), g.Show("GUI/Shop/Character"));
@@ -135,6 +135,8 @@ public class ShopTests
 		g.Do("click GUI/Shop/Items/CarpetBuy", "wait 0.3");
 		Assert.Contains("CarpetState: " + Fa("انتخاب شده"), g.Show("GUI/Shop/Items"));
 		Assert.Equal(0, Coins());
+		g.Do("click GUI/Shop/Items/Carpet2", "wait 0.3", "click GUI/Shop/Items/CarpetBuy", "wait 0.3");
+		Assert.True(On("Shop/Frame/NoCash") && Lit("GUI/Shop/Frame/NoCash"));
 		g.Do("click GUI/Shop/Items/Carpet0", "wait 0.3");
 		Assert.Contains("CarpetState: " + Fa("انتخاب") + "\n", g.Show("GUI/Shop/Items"));
 		g = g.Restart();
@@ -162,6 +164,11 @@ public class ShopTests
 		g.Do("click GUI/Shop/Frame/Tabs/Coins", "wait 0.5", "click GUI/Shop/Coins/Lister/Pack100", "wait 3");
 		Assert.Equal(85000, Coins());
 		Assert.Contains("Earn/Item02: 80000", g.Show("GameManager/Earn"));
+		g.Do("click GUI/Shop/Coins/Lister/Pack020", "wait 0.5");
+		Assert.Contains("Waiting/Text: " + Fa("لطفا صبر کنید"), g.Show("GUI/Shop/Waiting"));
+		g.Do("wait 3");
+		Assert.Equal(97000, Coins());
+		Assert.Contains("Earn/Item02: 12000", g.Show("GameManager/Earn"));
 	}
 
 	[Fact]

@@ -53,7 +53,7 @@ public class ScoreWindow : MonoBehaviour
   public void CheckHighScore()
   {
     ThisScore = score + (thisCoins * 4);
-    if (ThisScore > StaticsVars.LoadHighScore())
+    if (ThisScore > StaticsVars.LoadHighScore() + StaticsVars.LoadHighCoin() * 4)
     {
       StaticsVars.SaveHighScore(score);
       StaticsVars.SaveHighCoin(thisCoins);

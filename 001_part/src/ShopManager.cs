@@ -789,7 +789,9 @@ public class ShopManager : MonoBehaviour
     {
         ((TextMesh)WaitingWindow.transform.Find("Text").GetComponent(typeof(TextMesh))).text = s;
         this.WaitingWindow.animation.Play();
-        GameObject.Find("VerifyBuy").SetActiveRecursively(false);
+        GameObject verifyBuy = GameObject.Find("VerifyBuy");
+        if (verifyBuy != null)
+            verifyBuy.SetActiveRecursively(false);
     }
 
     public virtual void ShowWaitingWindow2(string s)

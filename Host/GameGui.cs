@@ -122,7 +122,7 @@ public static partial class GameScene
 		Button("Register", menu, -4.4f, 0, fmmO, "WantRegister");
 		Button("Exit", menu, -4.4f, -3.3f, fmmO, "quit");
 		Box(Model("Quit", menu, 4.4f, -3.3f), 1.2f, 0.6f, 0.2f).gameObject.AddComponent<ExitApplication>();
-		fmm.HighScoreText = Text("HighScore", menu, 0, 1.5f, " :" + Fa("بهترین امتیاز"));
+		fmm.HighScoreText = Text("BestScore", menu, 0, 1.5f, " :" + Fa("بهترین امتیاز"));
 
 		GameObject st = Panel(menu, "SettingsMenu", "Settings");
 		fmm.MusicC = Check(Button("Music", st, -3, 2, fmmO, "ToggleMusic"));

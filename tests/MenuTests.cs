@@ -75,7 +75,7 @@ public class MenuTests
 		Assert.True(!GameManager.p.audio.isPlaying && !GameManager.p.Sound && Screen.fullScreen && !Fmm.isUssd);
 		Assert.False(On("GUI/Menu/SettingsMenu/Music/Check") || On("GUI/Menu/SettingsMenu/Sound/Check"));
 		Assert.True(On("GUI/Menu/SettingsMenu/FullScreen/Check"));
-		Assert.Contains("GUI/Menu/HighScore: 600 :", g.Show());
+		Assert.Contains("GUI/Menu/BestScore: 600 :", g.Show("GUI/Menu/BestScore"));
 		Assert.Equal(0, Scale("GUI/Menu/HelpMenu"));
 		Assert.Null(SoundManager.p.audio.clip);
 	}

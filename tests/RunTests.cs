@@ -238,7 +238,7 @@ public class RunTests
 		Assert.Equal(-(50 + coins), StaticsVars.MyCoins.Get());
 		Assert.Equal(new[] { score, coins, (int)GameManager.p.time }, new[] { StaticsVars.LoadHighScore(), StaticsVars.LoadHighCoin(), StaticsVars.LoadHighTime() });
 		g.Do("click GUI/Shop/Score/Home", "wait 1");
-		Assert.Contains("GUI/Menu/HighScore: " + (score + 4 * coins) + " :", g.Show("GUI/Menu"));
+		Assert.Contains("GUI/Menu/BestScore: " + (score + 4 * coins) + " :", g.Show("GUI/Menu"));
 
 		// A later run worth less than the best (distance + coins x 4), though longer than the best's distance, leaves the best.
 		StaticsVars.SaveHighScore(10);

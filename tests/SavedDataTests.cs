@@ -71,7 +71,7 @@ public class SavedDataTests
 		g = g.Restart();
 		Assert.False(PlayerPrefs.HasKey("HighCoin"));
 		Assert.Equal(0, StaticsVars.MyCoins.Get());
-		Assert.Contains("GUI/Menu/HighScore: 0 :", g.Do("wait 3", "show GUI/Menu"));
+		Assert.Contains("GUI/Menu/BestScore: 0 :", g.Do("wait 3", "show GUI/Menu"));
 	}
 
 	[Fact]

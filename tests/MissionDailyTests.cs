@@ -70,6 +70,12 @@ public class MissionDailyTests
 		Assert.Contains("GameManager/Earn/Item02: 500", g.Show("GameManager/Earn"));
 		for (int i = 0; i < word.Length - 1; i++) Assert.Equal("Letter-" + word[i] + "-on", Tex(dc.GUIBoxes[i]));
 		Assert.Equal(1, PlayerPrefs.GetInt("Completed"));
+
+		// With no server the word is empty: no letter is offered, the boxes are hidden and the days are off.
+		var h = Game.Menu();
+		Assert.DoesNotContain("ERROR", h.Log);
+		Assert.Equal(1000, DailyChalange.p.GUIBoxes[0].transform.localPosition.z);
+		Assert.All(DailyChalange.p.DayGUIBox, d => Assert.Equal("DayOff", Tex(d)));
 	}
 
 	[Fact]
@@ -114,7 +120,7 @@ public class MissionDailyTests
 		var g = new Game(true);
 		int today = DateTime.Now.DayOfYear;
 		string word = GameServer.Server.Words[today % GameServer.Server.Words.Length];
-		g = Day(g, today - 1, 1, 4, "نور", 3);
+		g = Day(g, DateTime.Now.AddDays(-1).DayOfYear, 1, 4, "نور", 3);
 		Assert.Contains("continue", g.Log);
 		Assert.Equal(word, DailyChalange.p.Str);
 		Assert.Equal(0, DailyChalange.p.index);
@@ -128,7 +134,7 @@ public class MissionDailyTests
 		Assert.Equal("Letter-و-off", Tex(DailyChalange.p.GUIBoxes[1]));
 		Assert.Equal("DayOn", Tex(DailyChalange.p.DayGUIBox[1]));
 
-		g = Day(g, today - 1, 0, 3, "نور", 2);
+		g = Day(g, DateTime.Now.AddDays(-1).DayOfYear, 0, 3, "نور", 2);
 		Assert.Contains("new chalange", g.Log);
 		Assert.Equal(word, DailyChalange.p.Str);
 		Assert.Equal(0, DailyChalange.p.index);

@@ -10,9 +10,12 @@ public class OnlineTests
 	public void J27_NewerVersionOpensUpdateWindowWhoseYesOpensTheLink()
 	{
 		using var g = new Game(server: true, start: false);
-		g.Server.Latest = "2";
+		g.Server.Latest = "1.5";
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fa-IR"); // a device set to Persian
 		Application.LoadLevel(0);
-		g.Do("wait 1");
+		try { g.Do("wait 1"); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Assert.True(Seen("GameManager/Update"));
 		Assert.Contains("OpenURL " + g.Server.Link, g.Do("click GameManager/Update/Yes"));
 	}

@@ -144,6 +144,8 @@ public class RunTests
 	{
 		var g = Play();
 		Transform moving = Take(g, "Super").Find("_Mavane/Moving");
+		moving.animation.AddClip(Kit.Clip("Sway", 30), "Sway"); // an animation of its own under way when it is met
+		moving.animation.Play("Sway");
 		float t0 = Time.time, z = moving.position.z;
 		Assert.True(M.isSuper && GameObject.Find("Player/SuperParticle").GetComponent<ParticleEmitter>().emit);
 		g.Do("key RightArrow", "wait 0.1");
@@ -296,6 +298,11 @@ public class RunTests
 		Assert.True(bird.PlayingAnim.name == "wave" && bird.renderer.material.mainTexture.name.StartsWith("Wave"));
 		g.Do("wait 0.3");
 		Assert.Equal("idle", bird.PlayingAnim.name);
+		// An event is sent once, though its frame lasts several updates.
+		bird.animations[0].speed = 0.25f;
+		bird.animations[0].events = new[] { new AnimEvent { frame = 2, obj = MissionManager.p.gameObject, func = "AddPickItem02" } };
+		g.Do("send Bird Play idle", "wait 0.5");
+		Assert.Equal(1, MissionManager.p.pickItem02Total);
 		var frames = new System.Collections.Generic.HashSet<int>();
 		for (int i = 0; i < 5; i++)
 		{

@@ -205,6 +205,7 @@ public class ShopTests
 		Assert.Contains("OpenURL http://sponsor-two.example", log);
 		Assert.Equal(1800, Coins());
 		Assert.False(Seen("GUI/Shop/Earn/Lister/Lister/Sms"));
+		Assert.DoesNotContain("OpenURL", g.Do("drag GUI/Shop/Earn/Site 60 0"));
 		Assert.Contains("OpenURL http://site.example/", g.Do("click GUI/Shop/Earn/Site"));
 		g = g.Restart();
 		g.Do("click GUI/Menu/Earn", "wait 0.5", "click GUI/Shop/Earn/Lister/Lister/Sponsor2", "wait 1");

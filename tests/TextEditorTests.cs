@@ -53,6 +53,9 @@ public class TextEditorTests
 		g.Do("gui Play", "wait 0.5");
 		Assert.NotNull(GameObject.Find("Level/_Mavane/B(Clone)"));
 		Assert.Contains("GUI button: Generate", g.Do("gui Edit", "wait 0.1", "show"));
+		// Load before the level has a file, and Save before the grid is generated, leave no file.
+		g.Do("set KGEditor KGEditor.url " + g.Prefs + "/new", "gui Load", "gui Save");
+		Assert.False(File.Exists(g.Prefs + "/new0.lv"));
 	}
 
 	[Fact]

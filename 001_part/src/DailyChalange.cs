@@ -147,7 +147,7 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         int completed = UnityEngine.PlayerPrefs.GetInt("Completed", 0);
         string lastStr = UnityEngine.PlayerPrefs.GetString("todayString", string.Empty);
         int lastIndex = UnityEngine.PlayerPrefs.GetInt("CollectedIndex", 0);
-        if (lastDay + 1 == System.DateTime.Now.DayOfYear) {
+        if (lastDay == System.DateTime.Now.AddDays(-1).DayOfYear) {
             UnityEngine.MonoBehaviour.print("continue");
             if (completed == 1) {
                 yield return this.StartCoroutine_Auto(this.GetNewStr());
@@ -172,7 +172,7 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         // One string per character, so "CAT" becomes "C", "A", "T". ShowGUI and GetTexture index
         // chars in step with index.
         this.chars = new string[this.Str.Length];
-        {
+        if (this.Str.Length > 0) {
             char firstChar = this.Str[0];
             for(int tzl_i = 0; tzl_i < this.Str.Length; tzl_i++)
             {
@@ -324,8 +324,9 @@ public class DailyChalange : UnityEngine.MonoBehaviour
             }
         }
         // After every box is reset to inActiveDay, stored days 1 to 4 highlight DayGUIBox[0] to
-        // [3], and day 5 enables Day5GuiTick instead.
+        // [3], and day 5 enables Day5GuiTick instead. Day 0 (no word could be fetched) leaves them all off.
         int dayNumber = (int)(UnityEngine.PlayerPrefs.GetInt("dayNumber", 0) - 1);
+        if (dayNumber < 0) return;
         if (dayNumber <= 3)         this.DayGUIBox[dayNumber].renderer.material.mainTexture = ((UnityEngine.Texture)(this.activeDay)); else         this.Day5GuiTick.renderer.enabled = true;
     }
 }

@@ -51,7 +51,7 @@ public class IntenetCheck : MonoBehaviour
 		string[] str= s.Split(char.Parse("#"));
 		 str[0]=str[0].Trim();
 		print(str[0]);
-		if(float.Parse(str[0])>MyVersion)
+		if(float.Parse(str[0],System.Globalization.CultureInfo.InvariantCulture)>MyVersion)
 		{
 			print(str[1]);
 			GameManager.p.ShowUpdateWindow(string.Empty,str[1]);

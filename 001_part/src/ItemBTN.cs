@@ -104,11 +104,11 @@ public class ItemBTN : MonoBehaviour
   public int i()
   {
     string a = myItem.name;
-    if (object.Equals(a, ShopManager.p.MyItems[0]))
+    if (object.Equals(a, ShopManager.p.MyItems[0].name))
       return 0;
-    else if (object.Equals(a, ShopManager.p.MyItems[1]))
+    else if (object.Equals(a, ShopManager.p.MyItems[1].name))
       return 1;
-    else if (object.Equals(a, ShopManager.p.MyItems[2]))
+    else if (object.Equals(a, ShopManager.p.MyItems[2].name))
       return 2;
     else
       return 0;

@@ -199,11 +199,11 @@ public class KGEditor : MonoBehaviour
         FileStream F;
         BinaryWriter BW;
 
-        F = new FileStream(FileUrl, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-        BW = new BinaryWriter(F);
-
         // Refreshes celCode so the file holds the current clicks.
         GenCode();
+
+        F = new FileStream(FileUrl, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+        BW = new BinaryWriter(F);
 
         // BinaryWriter length-prefixes this string, and Load skips it with ReadString.
         BW.Write("Code by SelnoraMelberio");
@@ -226,7 +226,7 @@ public class KGEditor : MonoBehaviour
         FileStream F;
         BinaryReader BR;
 
-        F = new FileStream(FileUrl, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+        F = new FileStream(FileUrl, FileMode.Open, FileAccess.ReadWrite);
         BR = new BinaryReader(F);
 
         BR.ReadString();
@@ -302,8 +302,8 @@ public class KGEditor : MonoBehaviour
         else
         {
             FileName = GUILayout.TextArea(FileName, 200);
-            col = int.Parse(GUILayout.TextArea(col + "", 200));
-            row = int.Parse(GUILayout.TextArea(row + "", 200));
+            int.TryParse(GUILayout.TextArea(col + "", 200), out col);
+            int.TryParse(GUILayout.TextArea(row + "", 200), out row);
 
             if (GUILayout.Button("Generate"))
                 Gen();

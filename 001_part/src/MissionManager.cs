@@ -284,7 +284,7 @@ using UnityPersianPatcher;
 		p2 = GetEventCount (Missions[Multiply - 1].event2);
 		p3 = GetEventCount (Missions[Multiply - 1].event3);
 		
-		if (p1 >= Missions[Multiply - 1].count1 && p2 >= Missions[Multiply - 1].count2 && p3 >= Missions[Multiply - 1].count3) {
+		if (Multiply < Missions.Length && p1 >= Missions[Multiply - 1].count1 && p2 >= Missions[Multiply - 1].count2 && p3 >= Missions[Multiply - 1].count3) {
 			GiveAward ();
 			Skip ();
 		} else {

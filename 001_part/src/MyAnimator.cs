@@ -8,6 +8,7 @@ public class MyAnimator : MonoBehaviour {
 	MeshRenderer mesh;
 	
 	Anim nextAnim;
+	int lastFrame=-1;
 	
 	public virtual void Start () {
 		mesh=(MeshRenderer)gameObject.renderer;
@@ -39,8 +40,10 @@ public class MyAnimator : MonoBehaviour {
 			}
 		}
 			PlayingAnim.frame=(int)((PlayingAnim.time*1000)/30);
-			foreach(AnimEvent ua in PlayingAnim.events){ //trigger events
-				if(ua.frame==PlayingAnim.frame && ua.func!=string.Empty)
+			bool newFrame=PlayingAnim.frame!=lastFrame;
+			lastFrame=PlayingAnim.frame;
+			foreach(AnimEvent ua in PlayingAnim.events){ //trigger events, once when their frame begins
+				if(newFrame && ua.frame==PlayingAnim.frame && ua.func!=string.Empty)
 				if(ua.obj)
 				ua.obj.SendMessage(ua.func);
 				else
@@ -68,6 +71,7 @@ public class MyAnimator : MonoBehaviour {
 				nextAnim=null;
 				isPlaying=true;
 			PlayingAnim.time=0;
+				lastFrame=-1;
 				return;
 			}
 		}

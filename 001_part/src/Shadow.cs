@@ -30,7 +30,7 @@ public void Update () {
 }
 
 public void manageTexture(){
-	if (GameManager.p.ctrlMode!=CtrlMode.normal && thisShadow!=0){
+	if (GameManager.p.ctrlMode==CtrlMode.normal && thisShadow!=0){
 		thisShadow=0;
 		renderer.material.mainTexture=PlayerShadow;
 	}

@@ -82,9 +82,9 @@ public class SuperManObjectsTrigger:UnityEngine.MonoBehaviour
 	public virtual void DestroyItem(UnityEngine.GameObject g)
 	{
 		this.done=true;
-		// done is already set, so if an animation is playing the obstacle is marked done but keeps
-		// its colliders.
-		if(g.animation.isPlaying)
+		// Only a DestroyAnim already under way returns early; any other animation playing on the
+		// obstacle is cut off by DestroyAnim.
+		if(g.animation.IsPlaying("DestroyAnim"))
 		{
 			return;
 		}

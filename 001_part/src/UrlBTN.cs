@@ -21,11 +21,13 @@ public class UrlBTN : MonoBehaviour {
 		MyTrans.localScale=(FirstScale*0.95f);
 	}
 	public virtual void TouchDrag(Vector2 v){
+		Dragged=true;
 		MyTrans.localScale=FirstScale;
 	}
 	public virtual void TouchUp(Vector2 v){
 		MyTrans.localScale=FirstScale;
-		DoScript();
+		if(!Dragged) DoScript();
+		Dragged=false;
 		
 	}
 	

@@ -40,6 +40,7 @@ namespace UnityEngine
         public bool playAutomatically { get; set; } = true;
         public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
+        public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
         public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 
         public void AddClip(AnimationClip clip, string newName)

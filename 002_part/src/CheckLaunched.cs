@@ -26,7 +26,8 @@ public class CheckLaunched : MonoBehaviour
     {
         Process currentProcess = Process.GetCurrentProcess();
 
-        Process existingProcess = Process.GetProcesses().Where(process => process.Id != currentProcess.Id && process.ProcessName.Equals(currentProcess.ProcessName, System.StringComparison.Ordinal)).FirstOrDefault();
+        Process[] processes = Process.GetProcesses();
+        Process existingProcess = processes.Where(process => process.Id != currentProcess.Id && process.ProcessName.Equals(currentProcess.ProcessName, System.StringComparison.Ordinal)).FirstOrDefault();
 
         if (existingProcess != null)
         {
@@ -36,6 +37,9 @@ public class CheckLaunched : MonoBehaviour
             Application.Quit(); // if already started, then quit
 
         }
+
+        foreach (Process process in processes) process.Dispose();
+        currentProcess.Dispose();
     }
 	
 	// Update is called once per frame

@@ -144,8 +144,7 @@ public class RunTests
 	{
 		var g = Play();
 		Transform moving = Take(g, "Super").Find("_Mavane/Moving");
-		moving.animation.AddClip(Kit.Clip("Sway", 30), "Sway"); // an animation of its own under way when it is met
-		moving.animation.Play("Sway");
+		Kit.AddClip(moving.animation, Kit.Clip("Sway", 30)).Play("Sway"); // an animation of its own under way when it is met
 		float t0 = Time.time, z = moving.position.z;
 		Assert.True(M.isSuper && GameObject.Find("Player/SuperParticle").GetComponent<ParticleEmitter>().emit);
 		g.Do("key RightArrow", "wait 0.1");

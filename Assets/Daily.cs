@@ -103,6 +103,6 @@ public class Daily : UnityEngine.MonoBehaviour
     {
         this.DisplayPlane.renderer.material.mainTexture = ((UnityEngine.Texture)(this.Challenge[this.CurrentIndex].tex));
         // For example, PickedCount 3 and TotalCount 10 show as "3 /10".
-        this.Text.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((object)(this.Challenge[this.CurrentIndex].PickedCount)), " /"), ((object)(this.Challenge[this.CurrentIndex].TotalCount)));
+        this.Text.text = this.Challenge[this.CurrentIndex].PickedCount + " /" + this.Challenge[this.CurrentIndex].TotalCount;
     }
 }

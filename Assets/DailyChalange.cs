@@ -65,7 +65,7 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         UnityEngine.MonoBehaviour.print("end");
         yield return tzl_download;
         if (!(string.IsNullOrEmpty(tzl_download.error))) {
-            UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Error downloading: ", tzl_download.error));
+            UnityEngine.MonoBehaviour.print("Error downloading: " + tzl_download.error);
             this.Str = string.Empty;
             yield break;
         }
@@ -295,12 +295,12 @@ public class DailyChalange : UnityEngine.MonoBehaviour
                 UnityEngine.Texture2D tex = null;
                 if (i < this.index) {
                     tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), true)));
-                    if (tex == null) UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("texture is Null:", ((string)(this.chars[i]))));
+                    if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
                     this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
                 }
                 else {
                     tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), false)));
-                    if (tex == null) UnityEngine.MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("texture is Null:", ((string)(this.chars[i]))));
+                    if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
                     this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
                 }
             }

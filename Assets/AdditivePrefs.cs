@@ -5,9 +5,6 @@
 public class AdditivePrefs : UnityEngine.MonoBehaviour
 {
     public PatternGroup[] patternGroups;
-    public AdditivePrefs()
-    {
-    }
     
     public virtual void Start ()
     {
@@ -22,9 +19,5 @@ public class AdditivePrefs : UnityEngine.MonoBehaviour
     public virtual void Add ()
     {
         RoadManager.p.AddPrefabs(patternGroups);
-    }
-    
-    public virtual void Main ()
-    {
     }
 }

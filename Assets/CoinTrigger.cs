@@ -56,8 +56,4 @@ public class CoinTrigger : UnityEngine.MonoBehaviour
         GameManager.p.AddCoin(this.pitch);
         UnityEngine.Object.Destroy(this.gameObject);
     }
-    
-    public virtual void Main ()
-    {
-    }
 }

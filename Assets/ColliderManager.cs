@@ -8,9 +8,6 @@ public class ColliderManager : UnityEngine.MonoBehaviour
 {
     private UnityEngine.CharacterController ctrl;
     public UnityEngine.AnimationClip DestroyAnim;
-    public ColliderManager()
-    {
-    }
     
     public virtual void Start ()
     {
@@ -56,9 +53,5 @@ public class ColliderManager : UnityEngine.MonoBehaviour
         // place, even in super mode.
         if (g.transform.name == "Mive")         UnityEngine.Object.Destroy(g);
         if (g.transform.name == "Bread_01")         UnityEngine.Object.Destroy(g);
-    }
-    
-    public virtual void Main ()
-    {
     }
 }

@@ -18,9 +18,6 @@ public class Daily : UnityEngine.MonoBehaviour
     public UnityEngine.GameObject[] Items;
     public UnityEngine.AudioClip PickSound;
     public UnityEngine.GameObject SunMDL;
-    public Daily()
-    {
-    }
     
     public virtual void Awake ()
     {

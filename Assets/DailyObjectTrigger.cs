@@ -63,8 +63,4 @@ public class DailyObjectTrigger : MonoBehaviour
             Destroy(gameObject);
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -29,8 +29,4 @@ public class DayLight : MonoBehaviour
     {
         mm.SetFloat("_Slider", t);
     }
-
-    public virtual void Main()
-    {
-    }
 }

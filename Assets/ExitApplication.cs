@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class ExitApplication : MonoBehaviour
 {
-    public ExitApplication() { }
-
     /// <summary>
     /// Quit Application
     /// </summary>

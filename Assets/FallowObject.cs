@@ -22,8 +22,4 @@ public class FallowObject : MonoBehaviour
         // Lerp clamps t to 1 and it snaps onto target.
         MyTrans.position = Vector3.Lerp(MyTrans.position, target.position, 50 * Time.deltaTime);
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -13,10 +13,6 @@ public class FollowTransform : MonoBehaviour
     public bool faceForward;
     private Transform thisTransform;
 
-    public FollowTransform()
-    {
-    }
-
     public void Start()
     {
         this.thisTransform = this.transform;

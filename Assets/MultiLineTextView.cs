@@ -9,8 +9,6 @@ public class MultiLineTextView : MonoBehaviour
 
     public int WarpModeLine = 4;
 
-    public MultiLineTextView() {  }
-
     // Use this for initialization
     void Start()
     {

@@ -92,7 +92,4 @@ public class SuperManObjectsTrigger:UnityEngine.MonoBehaviour
 		g.animation.Play("DestroyAnim");
 		this.collider.enabled=false;
 	}
-	public virtual void Main()
-	{
-	}
 }

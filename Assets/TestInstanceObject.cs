@@ -6,9 +6,6 @@
 public class TestInstanceObject : UnityEngine.MonoBehaviour
 {
     public UnityEngine.GameObject BtnObject;
-    public TestInstanceObject()
-    {
-    }
     
     public virtual void Start ()
     {
@@ -36,10 +33,6 @@ public class TestInstanceObject : UnityEngine.MonoBehaviour
     }
     
     public virtual void Update ()
-    {
-    }
-    
-    public virtual void Main ()
     {
     }
 }

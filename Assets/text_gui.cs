@@ -19,9 +19,4 @@ public class text_gui : MonoBehaviour
 	{
 		
 	}
-	
-	public virtual void Main()
-	{
-		
-	}
 }

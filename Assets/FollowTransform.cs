@@ -4,7 +4,6 @@
  */
 using System;
 using UnityEngine;
-using Starloop.PersianPatcher;
 
 [Serializable]
 public class FollowTransform : MonoBehaviour

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using Starloop.PersianPatcher;
 
 [Serializable]
 public class KGEditor : MonoBehaviour

@@ -59,18 +59,18 @@ public class DailyChalange : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator GetNewStr()
     {
         UnityEngine.WWWForm form = new UnityEngine.WWWForm();
-        form.AddField("Version", ((int)(IntenetCheck.p.MyVersion)));
+        form.AddField("Version", (int)IntenetCheck.p.MyVersion);
         UnityEngine.MonoBehaviour.print("startNotification");
-        UnityEngine.WWW tzl_download = new UnityEngine.WWW(this.GetWordUrl, form);
+        UnityEngine.WWW download = new UnityEngine.WWW(this.GetWordUrl, form);
         UnityEngine.MonoBehaviour.print("end");
-        yield return tzl_download;
-        if (!(string.IsNullOrEmpty(tzl_download.error))) {
-            UnityEngine.MonoBehaviour.print("Error downloading: " + tzl_download.error);
+        yield return download;
+        if (!(string.IsNullOrEmpty(download.error))) {
+            UnityEngine.MonoBehaviour.print("Error downloading: " + download.error);
             this.Str = string.Empty;
             yield break;
         }
-        UnityEngine.Debug.Log(tzl_download.text);
-        this.Str = tzl_download.text;
+        UnityEngine.Debug.Log(download.text);
+        this.Str = download.text;
     }
     
     public virtual void CreateNewDay ()
@@ -172,13 +172,9 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         // One string per character, so "CAT" becomes "C", "A", "T". ShowGUI and GetTexture index
         // chars in step with index.
         this.chars = new string[this.Str.Length];
-        if (this.Str.Length > 0) {
-            char firstChar = this.Str[0];
-            for(int tzl_i = 0; tzl_i < this.Str.Length; tzl_i++)
-            {
-                this.chars[tzl_i] = this.Str[tzl_i].ToString();
-            }
-
+        for(int i = 0; i < this.Str.Length; i++)
+        {
+            this.chars[i] = this.Str[i].ToString();
         }
         UnityEngine.MonoBehaviour.print("Splitted");
     }
@@ -190,28 +186,24 @@ public class DailyChalange : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual UnityEngine.GameObject GetModel()
     {
-        UnityEngine.GameObject old = null;
-        old = UnityEngine.GameObject.FindWithTag("Letter");
+        UnityEngine.GameObject old = UnityEngine.GameObject.FindWithTag("Letter");
         if (old) {
             return null;
         }
         if (this.index < this.chars.Length) {
-            UnityEngine.Texture2D tex = null;
-            tex = this.GetTexture();
-            this.MDL.renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
-            old = this.MDL.transform.parent.gameObject;
-            return ((UnityEngine.GameObject)(old));
+            this.MDL.renderer.material.mainTexture = this.GetTexture();
+            return this.MDL.transform.parent.gameObject;
         }
         return null;
     }
     
     public virtual UnityEngine.GameObject GetModel(string s)
     {
-        for(int tzl_i = 0; tzl_i < this.charsModel.Length; tzl_i++)
+        for(int i = 0; i < this.charsModel.Length; i++)
         {
-            CharModel c = (CharModel)this.charsModel[tzl_i];
+            CharModel c = this.charsModel[i];
             if (c.character == s) {
-                return ((UnityEngine.GameObject)(((UnityEngine.GameObject)(c.MDL[0]))));
+                return c.MDL[0];
             }
         }
         return null;
@@ -222,7 +214,7 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         if (this.index >= this.chars.Length) {
             return null;
         }
-        return ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[this.index])), true)));
+        return this.GetTexture(this.chars[this.index], true);
     }
     
     /// <summary>
@@ -230,14 +222,14 @@ public class DailyChalange : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual UnityEngine.Texture2D GetTexture(string s, bool active)
     {
-        for(int tzl_i = 0; tzl_i < this.charsModel.Length; tzl_i++)
+        for(int i = 0; i < this.charsModel.Length; i++)
         {
-            CharModel c = (CharModel)this.charsModel[tzl_i];
+            CharModel c = this.charsModel[i];
             if (c.character == s) {
                 if (active) {
-                    return ((UnityEngine.Texture2D)(((UnityEngine.Texture2D)(c.activeTex))));
+                    return c.activeTex;
                 }
-                return ((UnityEngine.Texture2D)(((UnityEngine.Texture2D)(c.inactiveTex))));
+                return c.inactiveTex;
             }
         }
         return null;
@@ -263,70 +255,46 @@ public class DailyChalange : UnityEngine.MonoBehaviour
         // All boxes are first moved to z 1000 and spaced 0.5 apart, starting at half the word's
         // span. A 5-letter word places boxes at 1, 0.5, 0, -0.5 and -1.
         float pos = ((float)((this.chars.Length - 1) * 0.5)) / 2;
+        foreach (UnityEngine.GameObject item in this.GUIBoxes)
         {
-            int i_3 = 0;
-            while(i_3 < this.GUIBoxes.Length)
-            {
-                int i_2 = i_3++;
-                UnityEngine.GameObject item = this.GUIBoxes[i_2];
-                int Z1 = 1000;
-                UnityEngine.Vector3 boxPos = item.transform.localPosition;
-                boxPos.z = (float)(Z1);
-                item.transform.localPosition = boxPos;
-                float X2 = pos;
-                boxPos = item.transform.localPosition;
-                boxPos.x = X2;
-                item.transform.localPosition = boxPos;
-                pos -= 0.5f;
-            }
+            UnityEngine.Vector3 boxPos = item.transform.localPosition;
+            boxPos.z = 1000;
+            boxPos.x = pos;
+            item.transform.localPosition = boxPos;
+            pos -= 0.5f;
         }
+        // Only the first chars.Length boxes return to z 0, so GUIBoxes needs at least one box
+        // per letter. Letters before index get the active texture, and the rest get the
+        // inactive one.
+        for (int i = 0; i < this.chars.Length; i++)
         {
-            int i_4 = 0;
-            // Only the first chars.Length boxes return to z 0, so GUIBoxes needs at least one box
-            // per letter. Letters before index get the active texture, and the rest get the
-            // inactive one.
-            while(i_4 < this.chars.Length)
-            {
-                int i = i_4++;
-                int Z = 0;
-                UnityEngine.Vector3 boxPos = this.GUIBoxes[i].transform.localPosition;
-                boxPos.z = (float)(Z);
-                this.GUIBoxes[i].transform.localPosition = boxPos;
-                UnityEngine.Texture2D tex = null;
-                if (i < this.index) {
-                    tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), true)));
-                    if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
-                    this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
-                }
-                else {
-                    tex = ((UnityEngine.Texture2D)(this.GetTexture(((string)(this.chars[i])), false)));
-                    if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
-                    this.GUIBoxes[i].renderer.material.mainTexture = ((UnityEngine.Texture)(tex));
-                }
+            UnityEngine.Vector3 boxPos = this.GUIBoxes[i].transform.localPosition;
+            boxPos.z = 0;
+            this.GUIBoxes[i].transform.localPosition = boxPos;
+            UnityEngine.Texture2D tex = null;
+            if (i < this.index) {
+                tex = this.GetTexture(this.chars[i], true);
+                if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
+                this.GUIBoxes[i].renderer.material.mainTexture = tex;
+            }
+            else {
+                tex = this.GetTexture(this.chars[i], false);
+                if (tex == null) UnityEngine.MonoBehaviour.print("texture is Null:" + this.chars[i]);
+                this.GUIBoxes[i].renderer.material.mainTexture = tex;
             }
         }
     }
     
     public virtual void ShowDaysGUI ()
     {
+        foreach (UnityEngine.GameObject item in this.DayGUIBox)
         {
-            {
-                {
-                    UnityEngine.GameObject[] tzl_list =  this.DayGUIBox;
-                    for(int tzl_i = 0;tzl_i < tzl_list.Length;tzl_i++)
-                    {
-                        UnityEngine.GameObject item = tzl_list[tzl_i];
-                        item.renderer.material.mainTexture = ((UnityEngine.Texture)(this.inActiveDay));
-
-                    }
-
-                }
-            }
+            item.renderer.material.mainTexture = this.inActiveDay;
         }
         // After every box is reset to inActiveDay, stored days 1 to 4 highlight DayGUIBox[0] to
         // [3], and day 5 enables Day5GuiTick instead. Day 0 (no word could be fetched) leaves them all off.
-        int dayNumber = (int)(UnityEngine.PlayerPrefs.GetInt("dayNumber", 0) - 1);
+        int dayNumber = UnityEngine.PlayerPrefs.GetInt("dayNumber", 0) - 1;
         if (dayNumber < 0) return;
-        if (dayNumber <= 3)         this.DayGUIBox[dayNumber].renderer.material.mainTexture = ((UnityEngine.Texture)(this.activeDay)); else         this.Day5GuiTick.renderer.enabled = true;
+        if (dayNumber <= 3)         this.DayGUIBox[dayNumber].renderer.material.mainTexture = this.activeDay; else         this.Day5GuiTick.renderer.enabled = true;
     }
 }

@@ -26,13 +26,9 @@ public class Daily : UnityEngine.MonoBehaviour
     
     public virtual void Start ()
     {
+        for (int i = 0; i < Challenge.Length; i++)
         {
-            int i_1 = 0;
-            while(i_1 < Challenge.Length)
-            {
-                int i = i_1++;
-                this.Challenge[i].PickedCount = StaticsVars.LoadChallenges(i);
-            }
+            this.Challenge[i].PickedCount = StaticsVars.LoadChallenges(i);
         }
         this.CurrentIndex = this.GetIndex();
         this.Dispaly();
@@ -70,11 +66,11 @@ public class Daily : UnityEngine.MonoBehaviour
         // The integer overload yields 0 to 14. A roll of 1 or 2 gives Items[0], and 3 to 5 give
         // Items[1] to Items[3]. A roll of 10 to 12 asks DailyChalange for the letter model. Every
         // other roll returns null, so at least 7 of 15 rolls spawn nothing.
-        int @var = (int)UnityEngine.Random.Range(0, 15);
-        if (@var == 1 || @var == 2)         return this.Items[0]; else if (@var == 3)         return this.Items[1]; else if (@var == 4)         return this.Items[2]; else if (@var == 5)         return this.Items[3]; else if (@var > 9 && @var < 13) {
-            UnityEngine.GameObject model = ((UnityEngine.GameObject)(DailyChalange.p.GetModel()));
+        int roll = UnityEngine.Random.Range(0, 15);
+        if (roll == 1 || roll == 2)         return this.Items[0]; else if (roll == 3)         return this.Items[1]; else if (roll == 4)         return this.Items[2]; else if (roll == 5)         return this.Items[3]; else if (roll > 9 && roll < 13) {
+            UnityEngine.GameObject model = DailyChalange.p.GetModel();
             if (model) {
-                return ((UnityEngine.GameObject)(model));
+                return model;
             }
         }
         return null;
@@ -98,7 +94,7 @@ public class Daily : UnityEngine.MonoBehaviour
     
     public virtual void Dispaly ()
     {
-        this.DisplayPlane.renderer.material.mainTexture = ((UnityEngine.Texture)(this.Challenge[this.CurrentIndex].tex));
+        this.DisplayPlane.renderer.material.mainTexture = this.Challenge[this.CurrentIndex].tex;
         // For example, PickedCount 3 and TotalCount 10 show as "3 /10".
         this.Text.text = this.Challenge[this.CurrentIndex].PickedCount + " /" + this.Challenge[this.CurrentIndex].TotalCount;
     }

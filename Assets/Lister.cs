@@ -16,7 +16,7 @@ public class Lister : MonoBehaviour
   
   public void Start()
   {
-    List = (Transform)transform.Find("Lister");
+    List = transform.Find("Lister");
     InvokeRepeating("Vel2",0.1f,0.1f);
   }
   
@@ -49,18 +49,17 @@ public class Lister : MonoBehaviour
       if (ScrolEnable)
         LerpedY += ScrolSpeed * Time.deltaTime;
     LerpedY = Mathf.Clamp(LerpedY,StartClamp,EndClamp);
-    float y ;
-    Vector3 _0 = List.localPosition;
-    y = (_0.y = Mathf.Lerp(List.localPosition.y,LerpedY,5*Time.deltaTime));
-    List.localPosition = _0;
+    Vector3 pos = List.localPosition;
+    pos.y = Mathf.Lerp(List.localPosition.y,LerpedY,5*Time.deltaTime);
+    List.localPosition = pos;
   }
   
   public void TouchDown(Vector2 v)
   {
     FistPos =v;
-    DeltaPos   = Camera.main.ScreenToWorldPoint(new Vector3(v.x,v.y,10)).y - ((Transform)List).transform.position.y;
-    OldTouchPos = (Vector3)v;
-    TouchPos = (Vector3)v;
+    DeltaPos   = Camera.main.ScreenToWorldPoint(new Vector3(v.x,v.y,10)).y - List.position.y;
+    OldTouchPos = v;
+    TouchPos = v;
   }
 
   public void TouchUp(Vector2 v)
@@ -70,8 +69,8 @@ public class Lister : MonoBehaviour
   public void TouchDrag(Vector2 v)
   {
     OldPos.y = Camera.main.ScreenToWorldPoint(new Vector3(v.x,v.y,10)).y - DeltaPos ;
-    Velocity = ((Transform)List).transform.position.y - OldPos.y ; 
-    TouchPos = (Vector3)v;
+    Velocity = List.position.y - OldPos.y ; 
+    TouchPos = v;
   }
 
   public void Vel2()
@@ -101,8 +100,7 @@ public class Lister : MonoBehaviour
   
   public void Remove(int id)
   {
-    Transform _0 = (Transform)List.Find("0" + id.ToString());
-    Object.Destroy((Object)((Transform)_0).gameObject);
+    Object.Destroy(List.Find("0" + id.ToString()).gameObject);
   }
   public bool ComeFromDown ;
 }

@@ -51,17 +51,16 @@ public class RotateCar : MonoBehaviour
     index = (int)Mathf.Round(floatindex / m);
     if (index == Characters.Length)
       index = 0;
-    transform.parent.parent.SendMessage("ShowCharacterInfo", (int)index);
+    transform.parent.parent.SendMessage("ShowCharacterInfo", index);
     Characters[index].animation.CrossFade("Hello");
     Characters[index].animation.CrossFadeQueued("look", 0.3f, QueueMode.CompleteOthers);
   }
 
   public void LateUpdate()
   {
-    float y;
-    Vector3 _0 = Obj.transform.eulerAngles;
-    y = (_0.y = Mathf.LerpAngle(Obj.transform.eulerAngles.y, floatindex, 7 * Time.deltaTime));
-    Obj.transform.eulerAngles = _0;
+    Vector3 angles = Obj.transform.eulerAngles;
+    angles.y = Mathf.LerpAngle(Obj.transform.eulerAngles.y, floatindex, 7 * Time.deltaTime);
+    Obj.transform.eulerAngles = angles;
     RotateVel = Mathf.Lerp(RotateVel, 0, Time.deltaTime);
     if (floatindex < 0)
       floatindex += 360;
@@ -72,11 +71,8 @@ public class RotateCar : MonoBehaviour
 
   public void ManageScales()
   {
-    int _0 = 0;
-    GameObject[] _1 = Characters;
-    for (System.Int32 _2 = _1.Length; _0 < _2; ++_0)
+    foreach (GameObject GO in Characters)
     {
-      GameObject GO = _1[_0];
       if (Vector3.Distance(GO.transform.position, SelectPos) < 2)
       {
         GO.transform.localScale = (Mathf.Lerp(0.8f, 0.5f, Vector3.Distance(GO.transform.position, SelectPos) / 2)) * Vector3.one;

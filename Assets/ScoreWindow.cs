@@ -33,11 +33,8 @@ public class ScoreWindow : MonoBehaviour
 
   public void ShowCharacter()
   {
-    int _0 = 0;
-    GameObject[] _1 = models;
-    for (System.Int32 _2 = _1.Length; _0 < _2; ++_0)
+    foreach (GameObject G in models)
     {
-      GameObject G = _1[_0];
       G.active = false;
     }
     models[ShopManager.p.SelectedCharacter].active = true;

@@ -17,13 +17,11 @@ public class ColliderManager : UnityEngine.MonoBehaviour
     public virtual void OnControllerColliderHit (UnityEngine.ControllerColliderHit hit)
     {
         if (hit.normal.y < 0)         return ;
-        if (this.ctrl.collisionFlags != (UnityEngine.CollisionFlags)0) {
+        if (this.ctrl.collisionFlags != UnityEngine.CollisionFlags.None) {
             string hitTag = hit.gameObject.tag;
             if (hitTag == "A")
             {
-                {
-                    this.A();
-                }
+                this.A();
             }
             else
             {

@@ -44,7 +44,7 @@ public class DailyObjectTrigger : MonoBehaviour
         {
             yield break;
         }
-        if (!(mdl != null))
+        if (mdl == null)
         {
             yield break;
         }

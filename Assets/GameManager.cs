@@ -112,14 +112,13 @@ public class GameManager : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		bool x = true;
 		if (Input.GetKeyDown(KeyCode.Escape) && GMode == GameMode.ready && StaticsVars.CanExit)
 		{
 			print("quit");
 			p.ShowExitWindow();
 		}
 
-		if (Input.GetKeyDown(KeyCode.S) && saveMeWindow.active == x)
+		if (Input.GetKeyDown(KeyCode.S) && saveMeWindow.active)
 			StartCoroutine(p.SaveMe());
 
 		if (Input.GetKeyDown(KeyCode.Q) && GMode == GameMode.playing && ctrlMode != CtrlMode.fly)

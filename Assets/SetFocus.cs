@@ -5,7 +5,7 @@ public class SetFocus : MonoBehaviour
 {
   public void Start()
   {
-    t = ((TextMesh)((MonoBehaviour)this).GetComponent(typeof(TextMesh)));
+    t = (TextMesh)GetComponent(typeof(TextMesh));
   }
   public TextMesh t;
 

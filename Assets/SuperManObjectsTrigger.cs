@@ -38,29 +38,21 @@ public class SuperManObjectsTrigger:UnityEngine.MonoBehaviour
 		}
 		// A minDisToMove of zero switches off the distance check; otherwise movement starts once
 		// the distance is strictly below it, and nothing here sets moving back to false.
-		if(this.minDisToMove!=0&&!(UnityEngine.Vector3.Distance(this.MyTrans.position,this.Player.position)>=this.minDisToMove)&&!this.moving)
+		if(this.minDisToMove!=0&&UnityEngine.Vector3.Distance(this.MyTrans.position,this.Player.position)<this.minDisToMove&&!this.moving)
 		{
 			this.Move();
 		}
 	}
 	public virtual void goTrigger(bool b)
 	{
-		UnityEngine.Component[] coms= (UnityEngine.Component[])((UnityEngine.Component[])null);
-		coms= (UnityEngine.Component[])this.GetComponentsInChildren(typeof(UnityEngine.BoxCollider));
-		int o;
-		UnityEngine.BoxCollider ua;
-		for(o=0;o<coms.Length;++o)
+		foreach(UnityEngine.BoxCollider box in this.GetComponentsInChildren(typeof(UnityEngine.BoxCollider)))
 		{
-			ua= (UnityEngine.BoxCollider)coms[o];
-			ua.isTrigger=b;
+			box.isTrigger=b;
 		}
 	}
 	public virtual void OnTriggerStay(UnityEngine.Collider other)
 	{
-		if(this.done==false)
-		{
-		}
-		else
+		if(this.done)
 		{
 			return;
 		}
@@ -68,7 +60,7 @@ public class SuperManObjectsTrigger:UnityEngine.MonoBehaviour
 		{
 			if(GameManager.p.isSuper||GameManager.p.ctrlMode==CtrlMode.fly)
 			{
-				if(((UnityEngine.Component)other).gameObject.tag=="Player")
+				if(other.gameObject.tag=="Player")
 				{
 					this.DestroyItem(this.gameObject);
 				}

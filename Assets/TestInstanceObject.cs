@@ -11,23 +11,12 @@ public class TestInstanceObject : UnityEngine.MonoBehaviour
     {
         for(int i = 0;i < 30;i++)
         {
-            UnityEngine.GameObject numBtn = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(BtnObject, UnityEngine.Vector3.zero, this.transform.rotation)));
+            UnityEngine.GameObject numBtn = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(BtnObject, UnityEngine.Vector3.zero, this.transform.rotation);
             numBtn.name = ("BTN" + i.ToString());
-            numBtn.transform.parent = this.transform.Find("Lister").transform.Find("Lister");
-            int X = 0;
+            numBtn.transform.parent = this.transform.Find("Lister").Find("Lister");
             // Reparenting happens first, so the coordinates written below are relative to the
             // inner Lister.
-            UnityEngine.Vector3 pos = numBtn.transform.localPosition;
-            pos.x = (float)(X);
-            numBtn.transform.localPosition = pos;
-            float Y = -(i * 1.4f);
-            pos = numBtn.transform.localPosition;
-            pos.y = Y;
-            numBtn.transform.localPosition = pos;
-            int Z = -1;
-            pos = numBtn.transform.localPosition;
-            pos.z = (float)(Z);
-            numBtn.transform.localPosition = pos;
+            numBtn.transform.localPosition = new UnityEngine.Vector3(0, -(i * 1.4f), -1);
             numBtn.layer = 8;
         }
     }

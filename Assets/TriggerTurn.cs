@@ -23,14 +23,11 @@ public class TriggerTurn : MonoBehaviour
 			return;
 		}
 		inTrigger = true;
-		if ( !(Vector3.Distance(other.transform.position, transform.position) >= 3) && other.transform.rotation * mouseX == transform.forward )
+		if ( Vector3.Distance(other.transform.position, transform.position) < 3 && other.transform.rotation * mouseX == transform.forward )
 		{
-			float a = transform.eulerAngles.y;
-			Vector3 b = other.transform.eulerAngles;
-			float c;
-			b.y = c = a;
-			Vector3 d;
-			other.transform.eulerAngles = d = b;
+			Vector3 angles = other.transform.eulerAngles;
+			angles.y = transform.eulerAngles.y;
+			other.transform.eulerAngles = angles;
 		}
 	}
 

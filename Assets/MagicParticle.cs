@@ -38,8 +38,8 @@ Trails=GetComponentsInChildren(typeof(TrailRenderer));
 }
 
 public virtual void Update () {
-	foreach(MagicParticles ua in Objs){
-	Rot(ua);
+	foreach(MagicParticles particle in Objs){
+	Rot(particle);
 	}
 }
 

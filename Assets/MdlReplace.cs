@@ -24,16 +24,16 @@ public class MdlReplace : MonoBehaviour {
 		foreach(GameObject MyTarget in Targets){
 			var TargetTransforms=MyTarget.GetComponentsInChildren(typeof(Transform));
 
-			foreach(Transform ua in TargetTransforms){
+			foreach(Transform child in TargetTransforms){
 
 				for(int i=0;i<Sources.Length;i++){
-					if(ua && ua.gameObject.name==Sources[i].name ){
-						Obj=(GameObject)Instantiate(Sources[i],((Transform)ua).position,((Transform)ua).rotation);				
-						Obj.transform.parent=((Transform)ua).parent;
-						Obj.transform.localScale=((Transform)ua).localScale;
+					if(child && child.gameObject.name==Sources[i].name ){
+						Obj=(GameObject)Instantiate(Sources[i],child.position,child.rotation);				
+						Obj.transform.parent=child.parent;
+						Obj.transform.localScale=child.localScale;
 						Obj.name=Sources[i].name;
 						
-						DestroyImmediate(((Transform)ua).gameObject);
+						DestroyImmediate(child.gameObject);
 					}
 				}
 			}

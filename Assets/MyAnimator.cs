@@ -42,12 +42,12 @@ public class MyAnimator : MonoBehaviour {
 			PlayingAnim.frame=(int)((PlayingAnim.time*1000)/30);
 			bool newFrame=PlayingAnim.frame!=lastFrame;
 			lastFrame=PlayingAnim.frame;
-			foreach(AnimEvent ua in PlayingAnim.events){ //trigger events, once when their frame begins
-				if(newFrame && ua.frame==PlayingAnim.frame && ua.func!=string.Empty)
-				if(ua.obj)
-				ua.obj.SendMessage(ua.func);
+			foreach(AnimEvent ev in PlayingAnim.events){ //trigger events, once when their frame begins
+				if(newFrame && ev.frame==PlayingAnim.frame && ev.func!=string.Empty)
+				if(ev.obj)
+				ev.obj.SendMessage(ev.func);
 				else
-				SendMessage(ua.func);
+				SendMessage(ev.func);
 			}
 		
 		
@@ -65,9 +65,9 @@ public class MyAnimator : MonoBehaviour {
 	}
 	
 	public virtual void Play (string animName) {
-		foreach(Anim ua in animations){
-			if(ua.name==animName){
-				PlayingAnim=ua;
+		foreach(Anim anim in animations){
+			if(anim.name==animName){
+				PlayingAnim=anim;
 				nextAnim=null;
 				isPlaying=true;
 			PlayingAnim.time=0;
@@ -77,9 +77,9 @@ public class MyAnimator : MonoBehaviour {
 		}
 	}
 	public virtual void NextPlay (string animName) {
-		foreach(Anim ua in animations){
-			if(ua.name==animName){
-				nextAnim=ua;
+		foreach(Anim anim in animations){
+			if(anim.name==animName){
+				nextAnim=anim;
 				return;
 			}
 		}

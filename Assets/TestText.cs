@@ -24,13 +24,12 @@ public class TestText : MonoBehaviour
 	}
 
 	public virtual void SetText (string t)	{
-		bool a = true;
 		if ( MaxLen > 0 && t.Length > MaxLen )
 		{
 			return;
 		}
 		Text = t;
-		if ( isPasswordMask == a )
+		if ( isPasswordMask )
 		{
 			mText.text = PersianCharacterPatcher.Patch(ReplaceMask(t));
 		}
@@ -48,18 +47,18 @@ public class TestText : MonoBehaviour
 	}
 
 	public virtual string ReplaceMask (string t)	{
-		string a = string.Empty;
+		string mask = string.Empty;
 		for (int x = 0; x < t.Length; x++)
 		{
-			a += "*";
+			mask += "*";
 		}
-		return a;
+		return mask;
 	}
 
 	public virtual string ReplaceAll (string t)	{
-		foreach ( Replacements ua in Replace )
+		foreach ( Replacements r in Replace )
 		{
-			t = t.Replace(char.Parse(ua.f), char.Parse(ua.e));
+			t = t.Replace(char.Parse(r.f), char.Parse(r.e));
 		}
 		return t;
 	}

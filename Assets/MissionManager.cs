@@ -164,125 +164,95 @@ using UnityPersianPatcher;
 			return;
 		}
 		
-		string s = "";
-		int c = 1;
-
 		Color color = TextBoxes[0].renderer.material.color;
-		color.a = c;
+		color.a = 1;
 		TextBoxes[0].renderer.material.color = color;
 
-		int c1 = 1;
 		Color color1 = TextBoxes[1].renderer.material.color;
-		color1.a = c1;
+		color1.a = 1;
 		TextBoxes[1].renderer.material.color = color1;
 
-		int c2 = 1;
 		Color color2 = TextBoxes[2].renderer.material.color;
-		color2.a = c2;
+		color2.a = 1;
 		TextBoxes[2].renderer.material.color = color2;
 
-		int c3 = 1;
 		Color color3 = PauseTexts[0].renderer.material.color;
-		color3.a = c3;
+		color3.a = 1;
 		PauseTexts[0].renderer.material.color = color3;
 
-		int c4 = 1;
 		Color color4 = PauseTexts[1].renderer.material.color;
-		color4.a = c4;
+		color4.a = 1;
 		PauseTexts[1].renderer.material.color = color4;
 
-		int c5 = 1;
 		Color color5 = PauseTexts[2].renderer.material.color;
-		color5.a = c5;
+		color5.a = 1;
 		PauseTexts[2].renderer.material.color = color5;
 		
-		s = "";
 		Texts[0] = PersianCharacterPatcher.Patch(Missions[Multiply - 1].text1) + " " + t1;	
 		Texts[0] += "\n";
 		if (p1 < t1) {
 			if ((t1 - p1) > 1) {
-				s = PersianCharacterPatcher.Patch(" تا مونده");
-				Texts[0] += s + (t1 - p1).ToString();
+				Texts[0] += PersianCharacterPatcher.Patch(" تا مونده") + (t1 - p1).ToString();
 			} else {
-				s = PersianCharacterPatcher.Patch(OneText);
-				Texts[0] += s;
+				Texts[0] += PersianCharacterPatcher.Patch(OneText);
 			}
 		} else {
-			s = NothingText;
-			Texts[0] += s;
+			Texts[0] += NothingText;
 			
-			float c6 = 0.55F;
 			Color color6 = TextBoxes[0].renderer.material.color;
-			color6.a = c6;
+			color6.a = 0.55F;
 			TextBoxes[0].renderer.material.color = color6;
 
-			float c7 = 0.55F;
 			Color color7 = PauseTexts[0].renderer.material.color;
-			color7.a = c7;
+			color7.a = 0.55F;
 			PauseTexts[0].renderer.material.color = color7;
 		}
 
-		s = "";
 		Texts[1] = PersianCharacterPatcher.Patch(Missions[Multiply - 1].text2) + " " + t2;
 		Texts[1] += "\n";
 		if (p2 < t2) {
 			if ((t2 - p2) > 1) {
-				s = PersianCharacterPatcher.Patch(" تا مونده ");
-				Texts[1] += s + (t2 - p2).ToString();
+				Texts[1] += PersianCharacterPatcher.Patch(" تا مونده ") + (t2 - p2).ToString();
 			} else {
-				s = PersianCharacterPatcher.Patch(OneText);
-				Texts[1] += s;
+				Texts[1] += PersianCharacterPatcher.Patch(OneText);
 			}
 		} else {
-			s = NothingText;
-			Texts[1] += s;
+			Texts[1] += NothingText;
 			
-			float c8 = 0.5F;
 			Color color8 = TextBoxes[1].renderer.material.color;
-			color8.a = c8;
+			color8.a = 0.5F;
 			TextBoxes[1].renderer.material.color = color8;
 
-			float c9 = 0.55F;
 			Color color9 = PauseTexts[1].renderer.material.color;
-			color9.a = c9;
+			color9.a = 0.55F;
 			PauseTexts[1].renderer.material.color = color9;
 		}
 		
-		s = "";
 		Texts[2] = PersianCharacterPatcher.Patch(Missions[Multiply - 1].text3) + " " + t3;
 		Texts[2] += "\n";
 		if (p3 < t3) {
 			if ((t3 - p3) > 1) {
-				s = PersianCharacterPatcher.Patch(" تا مونده");
-				Texts[2] += s + (t3 - p3).ToString();
+				Texts[2] += PersianCharacterPatcher.Patch(" تا مونده") + (t3 - p3).ToString();
 			} else {
-				s = PersianCharacterPatcher.Patch(OneText);
-				Texts[2] += s;
+				Texts[2] += PersianCharacterPatcher.Patch(OneText);
 			}
 		} else {
-			s = NothingText;
-			Texts[2] += s;
+			Texts[2] += NothingText;
 			
-			float c10 = 0.55F;
 			Color color10 = TextBoxes[2].renderer.material.color;
-			color10.a = c10;
+			color10.a = 0.55F;
 			TextBoxes[2].renderer.material.color = color10;
 
-			float c11 = 0.55F;
 			Color color11 = PauseTexts[2].renderer.material.color;
-			color11.a = c11;
+			color11.a = 0.55F;
 			PauseTexts[2].renderer.material.color = color11;
 		}
 	}
 	
 	public void  Mission0 () {
-		var p1 = 0;
-		var p2 = 0;
-		var p3 = 0;
-		
-		p1 = GetEventCount (Missions[Multiply - 1].event1);
-		p2 = GetEventCount (Missions[Multiply - 1].event2);
-		p3 = GetEventCount (Missions[Multiply - 1].event3);
+		var p1 = GetEventCount (Missions[Multiply - 1].event1);
+		var p2 = GetEventCount (Missions[Multiply - 1].event2);
+		var p3 = GetEventCount (Missions[Multiply - 1].event3);
 		
 		if (Multiply < Missions.Length && p1 >= Missions[Multiply - 1].count1 && p2 >= Missions[Multiply - 1].count2 && p3 >= Missions[Multiply - 1].count3) {
 			GiveAward ();
@@ -293,12 +263,11 @@ using UnityPersianPatcher;
 	}
 	
 	public void  GiveAward () {
-		var a = 0;
-		a = 500 + (Multiply * 50);
+		var award = 500 + (Multiply * 50);
 		NotifAward.animation.Play();
-		((TextMesh)NotifAward.transform.Find("Item02").GetComponent (typeof(TextMesh))).text = a.ToString();
+		((TextMesh)NotifAward.transform.Find("Item02").GetComponent (typeof(TextMesh))).text = award.ToString();
 		
-		StaticsVars.Earn (a);
+		StaticsVars.Earn (award);
 	}
 	
 	public int  GetEventCount ( MissionEvent ev ) {
@@ -394,9 +363,7 @@ using UnityPersianPatcher;
 	}
 	
 	public bool  CanSkip1 () {
-		var p1 = 0;
-		
-		p1 = GetEventCount (Missions[Multiply - 1].event1);
+		var p1 = GetEventCount (Missions[Multiply - 1].event1);
 		
 		return (Multiply < Missions.Length && p1 < Missions[Multiply - 1].count1);
 	}
@@ -407,9 +374,7 @@ using UnityPersianPatcher;
 	}
 	
 	public bool  CanSkip2 () {
-		var p2 = 0;
-		
-		p2 = GetEventCount (Missions[Multiply - 1].event2);
+		var p2 = GetEventCount (Missions[Multiply - 1].event2);
 		
 		return (Multiply < Missions.Length && p2 < Missions[Multiply - 1].count2);
 	}
@@ -420,9 +385,7 @@ using UnityPersianPatcher;
 	}
 	
 	public bool  CanSkip3 () {
-		var p3 = 0;
-		
-		p3 = GetEventCount (Missions[Multiply - 1].event3);
+		var p3 = GetEventCount (Missions[Multiply - 1].event3);
 		
 		return (Multiply < Missions.Length && p3 < Missions[Multiply - 1].count3);
 	}

@@ -89,7 +89,7 @@ public class Motor : MonoBehaviour {
 	}
 	
 	public virtual void InitPlayerMesh(){
-		mesh = (GameObject)transform.Find("Player/Model").gameObject;
+		mesh = transform.Find("Player/Model").gameObject;
 		mesh.animation["Run"].speed 		= 1.6f;
 		mesh.animation["Jump"].speed 		= 1;
 		mesh.animation["Tiger"].speed 		= 1.3f;
@@ -99,11 +99,11 @@ public class Motor : MonoBehaviour {
 		mesh.animation["GhaliLeft"].speed 	= 4;
 		mesh.animation["GhaliRight"].speed 	= 4;
 
-		kaleske = (GameObject)transform.Find("Player/kaleske/kaleske").gameObject;
+		kaleske = transform.Find("Player/kaleske/kaleske").gameObject;
 		kaleske.animation["KalaskeLeft"].speed = 6;
 		kaleske.animation["KalaskeRight"].speed = 6;
 		
-		Ghali = (GameObject)transform.Find("Player/Ghali").gameObject;
+		Ghali = transform.Find("Player/Ghali").gameObject;
 		Ghali.animation["Idle"].speed 		= 5;
 		Ghali.animation["Right"].speed 		= 5;
 		Ghali.animation["Left"].speed 		= 5;
@@ -119,7 +119,7 @@ public class Motor : MonoBehaviour {
 	public virtual void Update () {
 		Timers();
 		
-		if(Running && !(Time.timeScale <= 0)){
+		if(Running && Time.timeScale > 0){
 			Inputs();
 			GameManager.p.time += Time.deltaTime;
 		}
@@ -283,9 +283,8 @@ public class Motor : MonoBehaviour {
 	public virtual void charkh(){
 		if(ctrlMode == CtrlMode.normal || ctrlMode == CtrlMode.extraJump){
 			ctrl.height = 0.5f;
-			float po = 0.4f;
 			Vector3 v = mesh.transform.localPosition;
-			v.y = po;
+			v.y = 0.4f;
 			mesh.transform.localPosition = v;
 			
 			
@@ -299,9 +298,8 @@ public class Motor : MonoBehaviour {
 	public virtual void CancelCharkh(){
 		CharkhingTime = -1;
 		ctrl.height = 2;
-		int po = 0;
 		Vector3 v = mesh.transform.localPosition;
-		v.y = po;
+		v.y = 0;
 		mesh.transform.localPosition = v;
 		GameManager.p.Charkhing = false;
 	}
@@ -342,7 +340,7 @@ public class Motor : MonoBehaviour {
 			moveDirection.z = MyNav.position.z - MyTrans.position.z;
 			
 			Vector3 angles = MyTrans.eulerAngles;
-			angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * 57.29578f , Time.deltaTime*10);
+			angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * Mathf.Rad2Deg , Time.deltaTime*10);
 			MyTrans.eulerAngles = angles;
 			
 			TiltVector = Vector3.Cross(Vector3.up , transform.forward);
@@ -395,7 +393,7 @@ public class Motor : MonoBehaviour {
 		moveDirection.z = MyNav.position.z - MyTrans.position.z;
 			
 		Vector3 angles = MyTrans.eulerAngles;
-		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * 57.29578f , Time.deltaTime*10);
+		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * Mathf.Rad2Deg , Time.deltaTime*10);
 		MyTrans.eulerAngles = angles;
 			
 		TiltVector = Vector3.Cross(Vector3.up , transform.forward);
@@ -427,7 +425,7 @@ public class Motor : MonoBehaviour {
 		moveDirection.z = MyNav.position.z - MyTrans.position.z;
 		
 		Vector3 angles = MyTrans.eulerAngles;
-		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * 57.29578f , Time.deltaTime*10);
+		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * Mathf.Rad2Deg , Time.deltaTime*10);
 		MyTrans.eulerAngles = angles;
 		
 		TiltVector = Vector3.Cross(Vector3.up , transform.forward);
@@ -474,7 +472,7 @@ public class Motor : MonoBehaviour {
 		moveDirection.z = MyNav.position.z - MyTrans.position.z;
 		
 		Vector3 angles = MyTrans.eulerAngles;
-		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * 57.29578f , Time.deltaTime*10);
+		angles.y = Mathf.LerpAngle(MyTrans.eulerAngles.y,Mathf.Atan2(MyNav.direction.x , MyNav.direction.z) * Mathf.Rad2Deg , Time.deltaTime*10);
 		MyTrans.eulerAngles = angles;
 		
 		TiltVector = Vector3.Cross(Vector3.up , transform.forward);

@@ -48,19 +48,19 @@ public class StaticsVars : MonoBehaviour
 	}
 	//======================================= MyCoin Save/Load ======================
 	public static void  LoadCoins ()	{
-		string a = PlayerPrefs.GetString("MyCoins", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("MyCoins", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		if ( int.Parse(b) > 0 )
+		if ( int.Parse(value) > 0 )
 		{
-			MyCoins.Set(-int.Parse(b));
+			MyCoins.Set(-int.Parse(value));
 		}
 		else
 		{
-			MyCoins.Set(int.Parse(b));
+			MyCoins.Set(int.Parse(value));
 		}
 	}
 	
@@ -75,13 +75,13 @@ public class StaticsVars : MonoBehaviour
 	}
 	//==================== Best Score Save/Load ======================
 	public static int LoadHighScore ()	{
-		string a = PlayerPrefs.GetString("HighScore", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("HighScore", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	//==================== Best Coin Save/Load ======================
 	public static void  SaveHighCoin ( int hc  )	{
@@ -90,13 +90,13 @@ public class StaticsVars : MonoBehaviour
 	}
 	//==================== Best Coin Save/Load ======================
 	public static int LoadHighCoin ()	{
-		string a = PlayerPrefs.GetString("HighCoin", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("HighCoin", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	//==================== Best Time Save/Load ======================
 	public static void  SaveHighTime ( int ht  )	{
@@ -105,41 +105,39 @@ public class StaticsVars : MonoBehaviour
 	}
 	//==================== Best Time Save/Load ======================
 	public static int LoadHighTime ()	{
-		string a = PlayerPrefs.GetString("HighTime", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("HighTime", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	//==================== Items Save/Load ======================
 	public static Item LoadItems(int i)	{
-		string a = null;
-		string b = null;
-		Item c = new Item();
-		a = PlayerPrefs.GetString("Item0" + i + "count", Encrypt("0"));
-		b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		Item item = new Item();
+		string stored = PlayerPrefs.GetString("Item0" + i + "count", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		if ( int.Parse(b) > 0 )
+		if ( int.Parse(value) > 0 )
 		{
-			c.count.Set(-int.Parse(b));
+			item.count.Set(-int.Parse(value));
 		}
 		else
 		{
-			c.count.Set(int.Parse(b));
+			item.count.Set(int.Parse(value));
 		}
-		a = PlayerPrefs.GetString("Item0" + i + "Level", Encrypt("0"));
-		b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		stored = PlayerPrefs.GetString("Item0" + i + "Level", Encrypt("0"));
+		value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		c.Level = int.Parse(b);
-		return c;
+		item.Level = int.Parse(value);
+		return item;
 	}
 	
 	public static void  SaveItems ( Item item, object i  )	{
@@ -154,13 +152,13 @@ public class StaticsVars : MonoBehaviour
 	}
 	
 	public static int LoadChallenges(int i)	{
-		string a = PlayerPrefs.GetString("Challenges" + i.ToString(), Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("Challenges" + i.ToString(), Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	//==================== Missions Save/Load ======================
 	public static void  SaveMissions(int i, int param)
@@ -169,22 +167,21 @@ public class StaticsVars : MonoBehaviour
 	}
 	
 	public static int LoadMissions(int i)	{
-		string a = null;
-		string b = null;
+		string stored = null;
 		if ( i != 0 )
 		{
-			a = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("0"));
+			stored = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("0"));
 		}
 		else
 		{
-			a = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("1"));
+			stored = PlayerPrefs.GetString("Mission" + i.ToString(), Encrypt("1"));
 		}
-		b = Decrypt(a);
-		if ( ((object)(b)) == null && i != 0 )
+		string value = Decrypt(stored);
+		if ( value == null && i != 0 )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	
 	public static void  SaveProperty ( string name, int param  )	{
@@ -192,10 +189,10 @@ public class StaticsVars : MonoBehaviour
 		Digest.SaveNewDigest(AppName);
 	}
 	
-	public static int SaveProperty(string name)	{
-		string a = PlayerPrefs.GetString(name, Encrypt("0"));
-		string b = Decrypt(a);
-		return int.Parse(b);
+	public static int LoadProperty(string name)	{
+		string stored = PlayerPrefs.GetString(name, Encrypt("0"));
+		string value = Decrypt(stored);
+		return int.Parse(value);
 	}
 	//==================== Earns Save/Load ======================
 	public static void  SaveEarns ( int i  )	{
@@ -204,18 +201,17 @@ public class StaticsVars : MonoBehaviour
 	}
 	
 	public static int LoadEarns(int i)	{
-		string a = PlayerPrefs.GetString("Earn" + i, Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("Earn" + i, Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		return int.Parse(b);
+		return int.Parse(value);
 	}
 	//==================== UserName ======================
 	public static string LoadUserName ()	{
-		string a = PlayerPrefs.GetString("UserName", string.Empty);
-		return a;
+		return PlayerPrefs.GetString("UserName", string.Empty);
 	}
 	
 	public static void  SaveUserName ( string n  )	{
@@ -223,8 +219,7 @@ public class StaticsVars : MonoBehaviour
 	}
 	//==================== Phone Number ======================
 	public static string LoadPhoneNumber ()	{
-		string a = PlayerPrefs.GetString("PhoneNumber", string.Empty);
-		return a;
+		return PlayerPrefs.GetString("PhoneNumber", string.Empty);
 	}
 	
 	public static void  SavePhoneNumber ( string p  )	{
@@ -256,91 +251,89 @@ public class StaticsVars : MonoBehaviour
 	}
 	//========================================  Characters  ==========================
 	public static void  SaveChars ( Character [] ch, int selected  )	{
-		string a = null;
-		foreach ( Character ua in ch )
+		string saved = null;
+		foreach ( Character character in ch )
 		{
-			if ( ua.Unlocked )
+			if ( character.Unlocked )
 			{
-				a += "1 ";
+				saved += "1 ";
 			}
 			else
 			{
-				a += "0 ";
+				saved += "0 ";
 			}
 		}
-		a += selected;
-		PlayerPrefs.SetString("chars", Encrypt(a));
+		saved += selected;
+		PlayerPrefs.SetString("chars", Encrypt(saved));
 		Digest.SaveNewDigest(AppName);
 	}
 	
 	public static Character[] LoadChars()	{
-		string a = PlayerPrefs.GetString("chars", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("chars", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		Character[] c = null;
-		string[] d = b.Split(new char[]{char.Parse(" ")});
-		c = new Character[d.Length - 1];
-		for (int x = 0; x < c.Length; x++)
+		string[] fields = value.Split(new char[]{char.Parse(" ")});
+		Character[] chars = new Character[fields.Length - 1];
+		for (int x = 0; x < chars.Length; x++)
 		{
-			c[x] = new Character();
-			if ( d[x] == "1" )
+			chars[x] = new Character();
+			if ( fields[x] == "1" )
 			{
-				c[x].Unlocked = true;
+				chars[x].Unlocked = true;
 			}
 			else
 			{
-				c[x].Unlocked = false;
+				chars[x].Unlocked = false;
 			}
 		}
-		SelectedCharacter = int.Parse(d[d.Length - 1]);
-		return c;
+		SelectedCharacter = int.Parse(fields[fields.Length - 1]);
+		return chars;
 	}
 	//========================================  Carpets  ==========================
 	public static void  SaveCarpets ( Carpet [] cr, int selected  )	{
-		string a = null;
-		foreach ( Carpet ua in cr )
+		string saved = null;
+		foreach ( Carpet carpet in cr )
 		{
-			if ( ua.Unlocked )
+			if ( carpet.Unlocked )
 			{
-				a += "1 ";
+				saved += "1 ";
 			}
 			else
 			{
-				a += "0 ";
+				saved += "0 ";
 			}
 		}
-		a += selected;
-		PlayerPrefs.SetString("carpets", Encrypt(a));
+		saved += selected;
+		PlayerPrefs.SetString("carpets", Encrypt(saved));
 		Digest.SaveNewDigest(AppName);
 	}
 	
 	public static Carpet[] LoadCarpets()	{
-		string a = PlayerPrefs.GetString("carpets", Encrypt("0"));
-		string b = Decrypt(a);
-		if ( ((object)(b)) == null )
+		string stored = PlayerPrefs.GetString("carpets", Encrypt("0"));
+		string value = Decrypt(stored);
+		if ( value == null )
 		{
-			b = "0";
+			value = "0";
 		}
-		Carpet[] c = null;
-		string[] d = b.Split(new char[]{char.Parse(" ")});
-		c = new Carpet[d.Length - 1];
-		for (int x = 0; x < c.Length; x++)
+		string[] fields = value.Split(new char[]{char.Parse(" ")});
+		Carpet[] carpets = new Carpet[fields.Length - 1];
+		for (int x = 0; x < carpets.Length; x++)
 		{
-			c[x] = new Carpet();
-			if ( d[x] == "1" )
+			carpets[x] = new Carpet();
+			if ( fields[x] == "1" )
 			{
-				c[x].Unlocked = true;
+				carpets[x].Unlocked = true;
 			}
 			else
 			{
-				c[x].Unlocked = false;
+				carpets[x].Unlocked = false;
 			}
 		}
-		SelectedCarpet = int.Parse(d[d.Length - 1]);
-		return c;
+		SelectedCarpet = int.Parse(fields[fields.Length - 1]);
+		return carpets;
 	}
 	
 	public static string LoadBuyAdd()	{

@@ -30,7 +30,7 @@ public class ItemBTN : MonoBehaviour
   public void OnEnable()
   {
     if (isItem == true)
-      ((TextMesh)((Transform)transform.Find("price")).GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
+      ((TextMesh)transform.Find("price").GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
   }
 
   public void TouchDown(Vector2 v)
@@ -73,7 +73,7 @@ public class ItemBTN : MonoBehaviour
     {
       ShopManager.p.Buy(myItem);
       UpdateUpgrades();
-      ((Renderer)ItemDisable.gameObject.renderer).enabled = true;
+      ItemDisable.gameObject.renderer.enabled = true;
       CalculateSkipPrice();
     }
     catch (System.Exception ex)
@@ -90,14 +90,14 @@ public class ItemBTN : MonoBehaviour
       int Level = ShopManager.p.MyItems[UpgradeIndex].Level;
       ChangePrice();
       for (int i = 1; i < 6; i++)
-        ((Renderer)((Transform)transform.Find("L" + i.ToString())).renderer).enabled = false;
+        transform.Find("L" + i.ToString()).renderer.enabled = false;
       for (int i = 1; i < Level + 1; i++)
-        ((Renderer)((Transform)transform.Find("L" + i.ToString())).renderer).enabled = true;
+        transform.Find("L" + i.ToString()).renderer.enabled = true;
     }
     if (myItem.name.Contains("Item"))
     {
       string CountText = (-ShopManager.p.MyItems[UpgradeIndex].count.Get()).ToString() + ShopManager.p.Texts[8];
-      ((TextMesh)((Transform)transform.Find("Count")).GetComponent(typeof(TextMesh))).text = CountText;
+      ((TextMesh)transform.Find("Count").GetComponent(typeof(TextMesh))).text = CountText;
     }
   }
 
@@ -127,7 +127,7 @@ public class ItemBTN : MonoBehaviour
       myItem.price = 20000;
     else if (Level == 5)
       myItem.price = 20000;
-    ((TextMesh)((Transform)transform.Find("price")).GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
+    ((TextMesh)transform.Find("price").GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
   }
 
   public void CalculateSkipPrice()
@@ -146,12 +146,12 @@ public class ItemBTN : MonoBehaviour
     }
     yield return new WaitForSeconds(0.2f);
     if (myItem.name == "Skip1")
-      ((Renderer)ItemDisable.gameObject.renderer).enabled = !MissionManager.p.CanSkip1();
+      ItemDisable.gameObject.renderer.enabled = !MissionManager.p.CanSkip1();
     if (myItem.name == "Skip2")
-      ((Renderer)ItemDisable.gameObject.renderer).enabled = !MissionManager.p.CanSkip2();
+      ItemDisable.gameObject.renderer.enabled = !MissionManager.p.CanSkip2();
     if (myItem.name == "Skip3")
-      ((Renderer)ItemDisable.gameObject.renderer).enabled = !MissionManager.p.CanSkip3();
+      ItemDisable.gameObject.renderer.enabled = !MissionManager.p.CanSkip3();
     myItem.price = 1000 + MissionManager.p.Multiply * 100;
-    ((TextMesh)((Transform)transform.Find("price")).GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
+    ((TextMesh)transform.Find("price").GetComponent(typeof(TextMesh))).text = myItem.price.ToString();
   }
 }

@@ -69,8 +69,7 @@ public class ShopManager : MonoBehaviour
         temp = temp.Replace(char.Parse(f1), char.Parse(e1));
         temp = temp.Replace(char.Parse("\n"), char.Parse(" "));
         string[] tempArray = temp.Split(char.Parse("#"));
-        string tempString = string.Empty;
-        tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
+        string tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
         ScoreTextMesh.text = tempString;
         AwardsTextMesh.text = string.Empty;
         for (int i = 3; i < tempArray.Length; ++i)
@@ -130,8 +129,7 @@ public class ShopManager : MonoBehaviour
             tempAwards = tempAwards.Replace(char.Parse(f1), char.Parse(e1));
             tempAwards = tempAwards.Replace(char.Parse("\n"), char.Parse(" "));
             string[] tempArray = tempAwards.Split(char.Parse("#"));
-            string tempString = string.Empty;
-            tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
+            string tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
             PlayerPrefs.SetString("AwardsText", tempAwardsCopy);
             ScoreTextMesh.text = tempString;
             AwardsTextMesh.text = string.Empty;
@@ -148,8 +146,7 @@ public class ShopManager : MonoBehaviour
             tempAwards = tempAwards.Replace(char.Parse(f1), char.Parse(e1));
             tempAwards = tempAwards.Replace(char.Parse("\n"), char.Parse(" "));
             string[] tempArray = tempAwards.Split(char.Parse("#"));
-            string tempString = string.Empty;
-            tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
+            string tempString = tempArray[0] + Texts[0] + "\n" + tempArray[1] + Texts[1] + "\n" + tempArray[2] + Texts[2];
             ScoreTextMesh.text = tempString;
             AwardsTextMesh.text = string.Empty;
             for (int i = 3; i < tempArray.Length; ++i)
@@ -624,7 +621,7 @@ public class ShopManager : MonoBehaviour
         {
             GameObject Player = GameManager.p.Player;
             Transform oldPlayer = Player.transform.Find("Player");
-            if ((bool)oldPlayer)
+            if (oldPlayer)
                 Destroy(oldPlayer.gameObject);
             GameObject newPlayer = (GameObject)Instantiate(this.Characters[SelectedCharacter].pref, Player.transform.position, Quaternion.identity);
             newPlayer.transform.parent = Player.transform;
@@ -638,8 +635,7 @@ public class ShopManager : MonoBehaviour
 
     IEnumerator BuyCharacter(int i)
     {
-        Item tempItem = null;
-        tempItem = new Item();
+        Item tempItem = new Item();
         tempItem.price = this.Characters[i].price;
         if (this.CheckBuyAvaibility(tempItem))
         {
@@ -658,8 +654,7 @@ public class ShopManager : MonoBehaviour
 
     public virtual void UseItem(string i)
     {
-        string str = i;
-        if (str == "0")
+        if (i == "0")
         {
             if (this.MyItems[0].count.Get() >= 0)
                 return;
@@ -669,7 +664,7 @@ public class ShopManager : MonoBehaviour
         }
         else
         {
-            if (str == "1")
+            if (i == "1")
             {
                 if (this.MyItems[1].count.Get() >= 0)
                     return;
@@ -678,7 +673,7 @@ public class ShopManager : MonoBehaviour
             }
             else
             {
-                if (str == "2")
+                if (i == "2")
                 {
                     if (this.MyItems[2].count.Get() >= 0)
                         return;
@@ -890,8 +885,7 @@ public class ShopManager : MonoBehaviour
 
     public virtual IEnumerator BuyCarpet(int i)
     {
-        Item tempItem = null;
-        tempItem = new Item();
+        Item tempItem = new Item();
         tempItem.price = this.Carpets[i].price;
         if (this.CheckBuyAvaibility(tempItem))
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 [System.Serializable]
 public class FPS : MonoBehaviour {
-	int hx;
+	int fps;
 	float t;
 	int f;
 	
@@ -11,7 +11,7 @@ public class FPS : MonoBehaviour {
 		t+=Time.deltaTime;
 		f++;
 		if(t >= 1){
-			hx=f;
+			fps=f;
 			f=0;
 			t=0;
 		}
@@ -20,6 +20,6 @@ public class FPS : MonoBehaviour {
 	
 	public virtual void OnGUI () {			
 		GUI.contentColor=Color.black;
-		GUI.Label(new Rect(10,10,100,20),("FPS= "+hx).ToString());
+		GUI.Label(new Rect(10,10,100,20),"FPS= "+fps);
 	}
 }

@@ -269,17 +269,17 @@ public class KGEditor : MonoBehaviour
 
     public Nav Navigate2(Vector3 T, float Speed)
     {
-        Nav o = new Nav();
+        Nav nav = new Nav();
 
         // Each call moves T by Speed toward the current waypoint and reports that heading. Once T
         // is within 2 units of the waypoint, the next call targets the following one.
         Vector3 end = Waydots[nextNode].position - T;
 
-        o.position = T + end.normalized * Speed;
-        o.direction = end.normalized;
+        nav.position = T + end.normalized * Speed;
+        nav.direction = end.normalized;
 
         if (end.magnitude < 2) { nextNode++; }
-        return o;
+        return nav;
     }
     public void SetDots(Transform T)
     {

@@ -20,7 +20,7 @@ public class Waypoint : MonoBehaviour
 	
 	public virtual Nav Navigate(Vector3 T,float Speed)//حرکت برای دشمن در ماموریت عادی
 	{
-		Nav l = new Nav();
+		Nav nav = new Nav();
 		if(nextNode>Waydots.Count-1)
 		{
 			Die();
@@ -29,28 +29,28 @@ public class Waypoint : MonoBehaviour
 		else
 		{	
 			Vector3 w =Waydots[nextNode].position-T;
-			l.position = T+w.normalized*Speed*Time.deltaTime;
-			l.direction=w.normalized;
+			nav.position = T+w.normalized*Speed*Time.deltaTime;
+			nav.direction=w.normalized;
 		
 			if(w.magnitude<2)
 				nextNode++;
 			
-			return l;
+			return nav;
 		}
 	}
 	
 	public virtual Nav Navigate2(Vector3 T,float Speed)//حرکت برای بازیکن
 	{
-		Nav l = new Nav();
+		Nav nav = new Nav();
 		Vector3 w =Waydots[nextNode].position-T;
 		
-			l.position = T+w.normalized*Speed;
-			l.direction=w.normalized;
+			nav.position = T+w.normalized*Speed;
+			nav.direction=w.normalized;
 		
 			if(w.magnitude<2)
 				nextNode++;
 
-			return l;
+			return nav;
 	}
 	
 	public virtual void SetDots(Transform T)

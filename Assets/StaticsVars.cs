@@ -442,49 +442,43 @@ public class StaticsVars : MonoBehaviour
 	}
 	
 	public static string Encrypt(string plainText, string Key)	{
-		string a;
-		if ( ((object)(Key)) == null )
+		string result;
+		if ( Key == null )
 		{
-			a = null;
+			result = null;
 		}
 		else
 		{
-			DESCryptoServiceProvider b = null;
-			b = new DESCryptoServiceProvider();
-			b.IV = Encoding.UTF8.GetBytes(Key);
-			b.Key = b.IV;
-			b.Mode = System.Security.Cryptography.CipherMode.CBC;
-			b.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
-			byte[] d = null;
-			d = Encoding.UTF8.GetBytes(plainText);
-			byte[] e = null;
-			e = b.CreateEncryptor().TransformFinalBlock(d, 0, d.Length);
-			a = bytesToString(e);
+			DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+			des.IV = Encoding.UTF8.GetBytes(Key);
+			des.Key = des.IV;
+			des.Mode = CipherMode.CBC;
+			des.Padding = PaddingMode.PKCS7;
+			byte[] plain = Encoding.UTF8.GetBytes(plainText);
+			byte[] encrypted = des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
+			result = bytesToString(encrypted);
 		}
-		return a;
+		return result;
 	}
 	
 	public static string Decrypt(string encryptedText, string Key)	{
-		string a;
-		if ( ((object)(Key)) == null )
+		string result;
+		if ( Key == null )
 		{
-			a = null;
+			result = null;
 		}
 		else
 		{
-			DESCryptoServiceProvider b = null;
-			b = new DESCryptoServiceProvider();
-			b.IV = Encoding.UTF8.GetBytes(Key);
-			b.Key = b.IV;
-			b.Mode = System.Security.Cryptography.CipherMode.CBC;
-			b.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
-			byte[] d = null;
-			d = StingsToBytes(encryptedText);
-			byte[] e = null;
-			e = b.CreateDecryptor().TransformFinalBlock(d, 0, d.Length);
-			a = removeEscapeChar(Encoding.UTF8.GetString(e));
+			DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+			des.IV = Encoding.UTF8.GetBytes(Key);
+			des.Key = des.IV;
+			des.Mode = CipherMode.CBC;
+			des.Padding = PaddingMode.PKCS7;
+			byte[] encrypted = StingsToBytes(encryptedText);
+			byte[] plain = des.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+			result = removeEscapeChar(Encoding.UTF8.GetString(plain));
 		}
-		return a;
+		return result;
 	}
 	
 	public static string analizString(string text)	{
@@ -515,31 +509,25 @@ public class StaticsVars : MonoBehaviour
 	
 	public static string Encrypt(string plainText)	{
 		plainText = Cipher.Utility.GetID(AppName) + ":" + plainText;
-		DESCryptoServiceProvider a = null;
-		a = new DESCryptoServiceProvider();
-		a.IV = Encoding.UTF8.GetBytes(CipherKey);
-		a.Key = a.IV;
-		a.Mode = System.Security.Cryptography.CipherMode.CBC;
-		a.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
-		byte[] b = null;
-		b = Encoding.UTF8.GetBytes(plainText);
-		byte[] c = null;
-		c = a.CreateEncryptor().TransformFinalBlock(b, 0, b.Length);
-		return bytesToString(c);
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.IV = Encoding.UTF8.GetBytes(CipherKey);
+		des.Key = des.IV;
+		des.Mode = CipherMode.CBC;
+		des.Padding = PaddingMode.PKCS7;
+		byte[] plain = Encoding.UTF8.GetBytes(plainText);
+		byte[] encrypted = des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
+		return bytesToString(encrypted);
 	}
 	
 	public static string Decrypt(string encryptedText)	{
-		DESCryptoServiceProvider a = null;
-		a = new DESCryptoServiceProvider();
-		a.IV = Encoding.UTF8.GetBytes(CipherKey);
-		a.Key = a.IV;
-		a.Mode = System.Security.Cryptography.CipherMode.CBC;
-		a.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
-		byte[] b = null;
-		b = StingsToBytes(encryptedText);
-		byte[] c = null;
-		c = a.CreateDecryptor().TransformFinalBlock(b, 0, b.Length);
-		return analizString(removeEscapeChar(Encoding.UTF8.GetString(c)));
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.IV = Encoding.UTF8.GetBytes(CipherKey);
+		des.Key = des.IV;
+		des.Mode = CipherMode.CBC;
+		des.Padding = PaddingMode.PKCS7;
+		byte[] encrypted = StingsToBytes(encryptedText);
+		byte[] plain = des.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+		return analizString(removeEscapeChar(Encoding.UTF8.GetString(plain)));
 	}
 	
 	public static string bytesToString( byte[] data )	{
